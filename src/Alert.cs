@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class Alert : MonoBehaviour {
+  private Text msg;
+  private GameObject alertTextObject;
+  private string message = null;
+  private float alertTime = 2.5f;
+
+  public void Awake() {
+    alertTextObject = transform.Find("AlertText").gameObject;
+    msg = alertTextObject.GetComponent<Text>();
+    alertTextObject.SetActive(false);
+  }
+
+  //Called once per frame
+  public void Update() {
+    // Visibility is driven every frame from message; null hides the text.
+    if (message != null) {
+      alertTextObject.SetActive(true);
+      msg.text = message;
+    } else {
+      alertTextObject.SetActive(false);
+    }
+  }
+
+  //Sets a message for alertTime seconds
+  public void Set(string message) {
+    this.message = message;
+    StartCoroutine(Show());
+  }
+
+  public void Set(string message, float time) {
+    this.message = message;
+    StartCoroutine(ShowForTime(time));
+  }
+
+  /// <summary>
+  /// Clears whatever message is current when the time runs out, not necessarily the one it was
+  /// started for.
+  /// </summary>
+  private IEnumerator ShowForTime(float time) { // clears the message after the given time
+    yield return new WaitForSeconds(time);
+    message = null;
+  }
+
+  private IEnumerator Show() { // clears the message after alertTime seconds
+    yield return new WaitForSeconds(alertTime);
+
+    message = null;
+  }
+}
