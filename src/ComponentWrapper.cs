@@ -13,7 +13,7 @@ public abstract class ComponentWrapper
     public void Setup(string gameObjectPath, string componentType, Vector3 position)
     {
         // Every spawn is turned 180 degrees around Y.
-        this.gameObject = GameObject.Instantiate(Constant.GetObject(gameObjectPath), position, Quaternion.Euler(0f, 180f, 0f));
+        this.gameObject = (GameObject)GameObject.Instantiate(Constant.GetObject(gameObjectPath), position, Quaternion.Euler(0f, 180f, 0f));
         // GetComponent by name returns null when no component matches, which leaves component
         // null.
         this.component = (MonoBehaviour)this.gameObject.GetComponent(componentType);

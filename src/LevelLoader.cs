@@ -111,7 +111,7 @@ public class LevelLoader : MonoBehaviour {
 			if(subwave.unit == -1) {
 				continue;
 			}
-			GameObject instance = Instantiate (Constant.GetObject ("Prefabs/UI/Info/WaveInfoItem"));
+			GameObject instance = (GameObject)Instantiate (Constant.GetObject ("Prefabs/UI/Info/WaveInfoItem"));
 			instance.transform.SetParent (parent.transform, false); // put the new item in a new parent
 			instance.transform.localScale = new Vector3 (1, 1, 1);
 			GameObject itemSprite = instance.transform.Find ("WaveInfoItemSprite").gameObject;
@@ -254,7 +254,9 @@ public class LevelLoader : MonoBehaviour {
 	/// Units added here count toward _WaveFinished until the next wave replaces the list.
 	/// </summary>
 	public void RegisterDynamicallySpawnedUnit(UnitComponent unit) {
-		this.unitsSpawned.Add (unit);
+		if (!this.unitsSpawned.Contains (unit)) {
+			this.unitsSpawned.Add (unit);
+		}
 	}
 
 	// Calls the callback for every unit that is alive

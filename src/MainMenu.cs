@@ -61,7 +61,7 @@ public class MainMenu : MonoBehaviour {
 		worldTitle.text = world.GetTitle ();
 		int starTotal = 0;
 		foreach (Level level in world.GetLevels ()) {
-			GameObject instance = Instantiate (Constant.GetObject ("Prefabs/UI/MainMenuLevelButton"));
+			GameObject instance = (GameObject)Instantiate (Constant.GetObject ("Prefabs/UI/MainMenuLevelButton"));
 			instance.transform.SetParent (transform, false); // put the new item in a new parent
 			instance.transform.localScale = new Vector3 (1, 1, 1);
 			// set if this level can be played or not

@@ -11,6 +11,8 @@ public class Startup
         Constant.playersProgress = SaveLoad.Load();
         Constant.money = Constant.GetProgress().GetMoney();
         Constant.UpdatePlayerProgress();
+        _SetSelectedQualityLevel();
+        Constant.Init();
         _SetSceneChangeCallbackMethod();
         _LoadSavedGameIfAny();
     }
@@ -54,6 +56,8 @@ public class Startup
             {
                 return;
             }
+            Constant.world = progress.GetSavedGame().level.worldNumber;
+            Constant.level = progress.GetSavedGame().level.number;
             Utility.LoadScene("RunLevel");
         }
     }

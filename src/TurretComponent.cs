@@ -239,10 +239,10 @@ public abstract class TurretComponent : Obstacle {
 	}
 
 	public float GetSellRefundAmount() {
-		// The 0.7 factor is applied twice, so the refund is 49% of level times base cost, e.g.
-		// level 2 with cost 100 gives 98.
-		var sellAmount = stats.currentLevel * Constant.TURRET_PROPERTIES[turretCode].cost * 0.7f;
-		sellAmount = sellAmount * 70f / 100f;
+		// The refund is TURRET_REFUND_PERCENT (70%) of level times base cost, e.g.
+		// level 2 with cost 100 gives 140.
+		var sellAmount = stats.currentLevel * Constant.TURRET_PROPERTIES[turretCode].cost;
+		sellAmount = sellAmount * Constant.TURRET_REFUND_PERCENT / 100f;
 		return Constant.RoundFloat(sellAmount);
 	}
 

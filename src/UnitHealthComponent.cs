@@ -11,7 +11,7 @@ public class UnitHealthComponent : MonoBehaviour
 
     public void Awake()
     {
-        healthIndicator = Instantiate(Constant.GetObject("Prefabs/Units/Addons/HealthIndicator"), Vector3.zero, transform.rotation);
+        healthIndicator = (GameObject)Instantiate(Constant.GetObject("Prefabs/Units/Addons/HealthIndicator"), Vector3.zero, transform.rotation);
         // Passing false keeps the prefab's own local layout under the canvas rather than its spawn
         // pose.
         healthIndicator.transform.SetParent(Constant.GetWorldSpaceCanvas().transform, false);

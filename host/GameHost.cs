@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host {
+
+	/// <summary>
+	/// Does the engine's part around the stand-in: sets paths, registers scenes and prefabs, boots
+	/// the game in Unity's order and runs typed commands (click, tap, wait, scene, show).
+	/// </summary>
+	public static class GameHost {
+
+		public const string Usage =
+			"commands:\n" +
+			"  click <name|path>  press a button by object name, or by a path where names repeat\n" +
+			"                     (\"LevelButtons/2\": a parent's name, then a child's name or 1-based index)\n" +
+			"  tap <x> <z>        press the mouse on the map at world position (x, 0, z) for one frame\n" +
+			"  wait <seconds>     let that much game time pass\n" +
+			"  scene <name>       open a scene directly, as the editor plays it\n" +
+			"  show               the scene name, the visible texts and the buttons ([name] label)\n" +
+			"  help               this text\n" +
+			"  quit               end";
+
+		const int MaxLoadFrames = 600;
+		static bool registered = false;
+
+		public static void Setup(string persistentDataPath) {
+			Application.dataPath = _FindAssetsFolder();
+			Directory.CreateDirectory(persistentDataPath);
+			Application.persistentDataPath = persistentDataPath;
+			if (!registered) {
+				Scenes.RegisterAll();
+				Prefabs.RegisterAll();
+				registered = true;
+			}
+			Engine.Reset();
+		}
+
+		/// <summary>
+		/// BeforeSceneLoad methods, the first scene, then AfterSceneLoad and plain ones (whose
+		/// default type is AfterSceneLoad). A Single load asked for before the first scene (Startup
+		/// resuming a saved game) is carried out after it, as Unity does with loads it defers.
+		/// </summary>
+		public static void Boot() {
+			var methods = new List<(MethodInfo method, RuntimeInitializeLoadType type)>();
+			foreach (Type type in typeof(Constant).Assembly.GetTypes()) {
+				foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+					var attribute = method.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
+					if (attribute != null) {
+						methods.Add((method, attribute.loadType));
+					}
+				}
+			}
+			foreach (var entry in methods.Where(m => m.type != RuntimeInitializeLoadType.AfterSceneLoad)) {
+				entry.method.Invoke(null, null);
+			}
+			string requested = SceneManager.GetActiveScene().name;
+			SceneManager.LoadScene("MainMenu");
+			foreach (var entry in methods.Where(m => m.type == RuntimeInitializeLoadType.AfterSceneLoad)) {
+				entry.method.Invoke(null, null);
+			}
+			if (!string.IsNullOrEmpty(requested) && requested != "Utility" && requested != "MainMenu") {
+				SceneManager.LoadScene(requested);
+			}
+			_Settle();
+		}
+
+		public static string Execute(string command) {
+			string line = (command ?? string.Empty).Trim();
+			if (line.Length == 0) {
+				return string.Empty;
+			}
+			int space = line.IndexOf(' ');
+			string verb = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
+			string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+			string before = _SceneName();
+			try {
+				switch (verb) {
+					case "click":
+						Click(arg);
+						return "clicked " + arg + _SceneChange(before);
+					case "tap":
+						string[] xz = arg.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+						if (xz.Length != 2) {
+							return "usage: tap <x> <z>";
+						}
+						Tap(_Number(xz[0]), _Number(xz[1]));
+						return "tapped " + xz[0] + " " + xz[1] + _SceneChange(before);
+					case "wait":
+						Engine.Wait(_Number(arg));
+						_Settle();
+						return "waited " + arg + "s" + _SceneChange(before);
+					case "scene":
+						SceneManager.LoadScene(arg);
+						_Settle();
+						return "scene " + _SceneName();
+					case "show":
+						return Show();
+					case "help":
+						return Usage;
+					default:
+						return "unknown command: " + verb + " (type help)";
+				}
+			} catch (Exception e) {
+				Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+				bool ours = inner.TargetSite != null && inner.TargetSite.DeclaringType == typeof(GameHost);
+				return "error: " + (ours ? string.Empty : inner.GetType().Name + ": ") + inner.Message;
+			}
+		}
+
+		/// <summary>
+		/// Invokes the onClick of the one active, visible Button matching the name or path, then
+		/// steps until any scene load it started has finished.
+		/// </summary>
+		public static void Click(string nameOrPath) {
+			string[] path = nameOrPath.Split('/').Select(s => s.Trim()).ToArray();
+			List<Button> matches = _Buttons().Where(b => _Matches(b.transform, path, path.Length - 1)).ToList();
+			if (matches.Count == 0) {
+				throw new ArgumentException("no button \"" + nameOrPath + "\" on screen");
+			}
+			if (matches.Count > 1) {
+				throw new ArgumentException("\"" + nameOrPath + "\" matches " + string.Join(", ", matches.Select(_Label)) + "; use one of those");
+			}
+			Button button = matches[0];
+			if (!button.enabled || !button.interactable) {
+				throw new InvalidOperationException(_Label(button) + " is not interactable");
+			}
+			button.onClick.Invoke();
+			_Settle();
+		}
+
+		public static void Tap(float x, float z) {
+			Camera camera = Camera.main;
+			if (camera == null) {
+				throw new InvalidOperationException("no main camera in this scene");
+			}
+			Input.SetMouseButtonDown(0, camera.WorldToScreenPoint(new Vector3(x, 0f, z)));
+			Engine.Step();
+			_Settle();
+		}
+
+		/// <summary>
+		/// The active scene, each visible text not on a button ("Name: text"), then each visible
+		/// button as "[name] its texts", "(off)" when it cannot be clicked.
+		/// </summary>
+		public static string Show() {
+			var output = new StringBuilder("scene: " + _SceneName() + "\n");
+			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
+				if (_Visible(text) && _Owner(text.transform) == null && !string.IsNullOrEmpty(text.text)) {
+					output.Append("  " + _Plain(text.gameObject.name) + ": " + _OneLine(text.text) + "\n");
+				}
+			}
+			var buttons = _Buttons();
+			var labels = new Dictionary<Button, List<string>>();
+			foreach (Button button in buttons) {
+				labels[button] = new List<string>();
+			}
+			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
+				Button owner = _Owner(text.transform);
+				if (owner != null && labels.ContainsKey(owner) && _Visible(text) && !string.IsNullOrEmpty(text.text)) {
+					labels[owner].Add(_OneLine(text.text));
+				}
+			}
+			foreach (Button button in buttons) {
+				output.Append("  [" + _Label(button) + "]");
+				if (labels[button].Count > 0) {
+					output.Append(" " + string.Join(" | ", labels[button]));
+				}
+				output.Append(button.enabled && button.interactable ? "\n" : " (off)\n");
+			}
+			return output.ToString().TrimEnd('\n');
+		}
+
+		/// <summary>
+		/// Steps a couple of frames, then on while the Loading scene is loading its target, then a
+		/// couple more so the new scene's Starts have run.
+		/// </summary>
+		static void _Settle() {
+			Engine.Step();
+			Engine.Step();
+			for (int i = 0; i < MaxLoadFrames && UnityEngine.Object.FindObjectOfType<Loading>() != null; i++) {
+				Engine.Step();
+			}
+			Engine.Step();
+			Engine.Step();
+		}
+
+		static string _SceneName() {
+			string name = SceneManager.GetActiveScene().name;
+			return string.IsNullOrEmpty(name) ? "(none)" : name;
+		}
+
+		static string _SceneChange(string before) {
+			string now = _SceneName();
+			return now == before ? string.Empty : "; scene " + now;
+		}
+
+		static float _Number(string text) {
+			return float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+		}
+
+		static List<Button> _Buttons() {
+			return UnityEngine.Object.FindObjectsOfType<Button>().Where(_Visible).ToList();
+		}
+
+		/// <summary>
+		/// Active in the hierarchy, enabled, and not under a CanvasGroup faded out to nothing.
+		/// </summary>
+		static bool _Visible(Behaviour behaviour) {
+			if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy) {
+				return false;
+			}
+			for (Transform t = behaviour.transform; t != null; t = t.parent) {
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group != null && group.alpha <= 0f) {
+					return false;
+				}
+			}
+			return true;
+		}
+
+		static Button _Owner(Transform t) {
+			for (; t != null; t = t.parent) {
+				Button button = t.GetComponent<Button>();
+				if (button != null) {
+					return button;
+				}
+			}
+			return null;
+		}
+
+		static string _Plain(string name) {
+			return name.Replace("(Clone)", string.Empty);
+		}
+
+		static string _OneLine(string text) {
+			return text.Replace("\r", string.Empty).Replace("\n", " / ");
+		}
+
+		static int _SiblingNumber(Transform t) {
+			int number = 1;
+			foreach (Transform sibling in t.parent) {
+				if (sibling == t) {
+					return number;
+				}
+				number++;
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The button's name, or "Parent/n" (n its 1-based place under the parent) when another
+		/// visible button has the same name.
+		/// </summary>
+		static string _Label(Button button) {
+			string name = _Plain(button.gameObject.name);
+			Transform parent = button.transform.parent;
+			bool repeated = _Buttons().Count(b => _Plain(b.gameObject.name) == name) > 1;
+			if (!repeated || parent == null) {
+				return name;
+			}
+			return _Plain(parent.gameObject.name) + "/" + _SiblingNumber(button.transform);
+		}
+
+		static bool _Matches(Transform t, string[] path, int index) {
+			if (index < 0) {
+				return true;
+			}
+			if (t == null) {
+				return false;
+			}
+			string segment = path[index];
+			bool matches = _Plain(t.gameObject.name) == segment || t.gameObject.name == segment
+				|| (t.parent != null && int.TryParse(segment, out int number) && _SiblingNumber(t) == number);
+			return matches && _Matches(t.parent, path, index - 1);
+		}
+
+		static string _FindAssetsFolder() {
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() }) {
+				for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
+					if (Directory.Exists(Path.Combine(dir.FullName, "Assets", "Resources"))) {
+						return Path.Combine(dir.FullName, "Assets");
+					}
+				}
+			}
+			throw new DirectoryNotFoundException("no Assets/Resources folder above " + AppContext.BaseDirectory);
+		}
+	}
+}
