@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -22,6 +23,7 @@ namespace Host {
 			"  click <name|path>  press a button by object name, or by a path where names repeat\n" +
 			"                     (\"LevelButtons/2\": a parent's name, then a child's name or 1-based index)\n" +
 			"  tap <x> <z>        press the mouse on the map at world position (x, 0, z) for one frame\n" +
+			"  set <name> <value> type into an input field, or pick a dropdown's option (its text or 0-based index)\n" +
 			"  wait <seconds>     let that much game time pass\n" +
 			"  scene <name>       open a scene directly, as the editor plays it\n" +
 			"  show               the scene name, the visible texts and the buttons ([name] label)\n" +
@@ -44,9 +46,10 @@ namespace Host {
 		}
 
 		/// <summary>
-		/// BeforeSceneLoad methods, the first scene, then AfterSceneLoad and plain ones (whose
-		/// default type is AfterSceneLoad). A Single load asked for before the first scene (Startup
-		/// resuming a saved game) is carried out after it, as Unity does with loads it defers.
+		/// BeforeSceneLoad methods, the first scene (loaded at once, as the engine loads it), then
+		/// AfterSceneLoad and plain ones (whose default type is AfterSceneLoad), then frames. Loads
+		/// the methods ask for (Utility; Loading when Startup resumes a saved game) happen in the
+		/// next frame, as in Unity.
 		/// </summary>
 		public static void Boot() {
 			var methods = new List<(MethodInfo method, RuntimeInitializeLoadType type)>();
@@ -61,13 +64,9 @@ namespace Host {
 			foreach (var entry in methods.Where(m => m.type != RuntimeInitializeLoadType.AfterSceneLoad)) {
 				entry.method.Invoke(null, null);
 			}
-			string requested = SceneManager.GetActiveScene().name;
-			SceneManager.LoadScene("MainMenu");
+			SceneManager.LoadSceneNow("MainMenu");
 			foreach (var entry in methods.Where(m => m.type == RuntimeInitializeLoadType.AfterSceneLoad)) {
 				entry.method.Invoke(null, null);
-			}
-			if (!string.IsNullOrEmpty(requested) && requested != "Utility" && requested != "MainMenu") {
-				SceneManager.LoadScene(requested);
 			}
 			_Settle();
 		}
@@ -93,6 +92,13 @@ namespace Host {
 						}
 						Tap(_Number(xz[0]), _Number(xz[1]));
 						return "tapped " + xz[0] + " " + xz[1] + _SceneChange(before);
+					case "set":
+						int gap = arg.IndexOf(' ');
+						if (gap < 0) {
+							return "usage: set <name> <value>";
+						}
+						Set(arg.Substring(0, gap), arg.Substring(gap + 1).Trim());
+						return "set " + arg;
 					case "wait":
 						Engine.Wait(_Number(arg));
 						_Settle();
@@ -136,6 +142,24 @@ namespace Host {
 			_Settle();
 		}
 
+		/// <summary>
+		/// Types the value into the visible InputField of that name, or picks the option of the
+		/// visible Dropdown of that name by its text or 0-based index.
+		/// </summary>
+		public static void Set(string name, string value) {
+			InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => _Visible(f) && _Plain(f.gameObject.name) == name);
+			if (field != null) {
+				field.text = value;
+				return;
+			}
+			Dropdown dropdown = UnityEngine.Object.FindObjectsOfType<Dropdown>().FirstOrDefault(d => _Visible(d) && _Plain(d.gameObject.name) == name);
+			if (dropdown == null) {
+				throw new ArgumentException("no input field or dropdown \"" + name + "\" on screen");
+			}
+			int index = dropdown.options.FindIndex(o => o.text == value);
+			dropdown.value = index >= 0 ? index : int.Parse(value, CultureInfo.InvariantCulture);
+		}
+
 		public static void Tap(float x, float z) {
 			Camera camera = Camera.main;
 			if (camera == null) {
@@ -147,31 +171,51 @@ namespace Host {
 		}
 
 		/// <summary>
-		/// The active scene, each visible text not on a button ("Name: text"), then each visible
-		/// button as "[name] its texts", "(off)" when it cannot be clicked.
+		/// The active scene, each visible text or input field not on a button ("Name: text"), the
+		/// stars shown, then each visible button as "[name] its texts", "(off)" when it cannot be
+		/// clicked. A level button's earned stars (its image "Star1".."Star3") show as "stars N".
 		/// </summary>
 		public static string Show() {
+			var items = new List<(Component owner, string text)>();
+			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
+				if (_Visible(text) && !string.IsNullOrEmpty(text.text)) {
+					items.Add((text, _OneLine(text.text)));
+				}
+			}
+			foreach (InputField field in UnityEngine.Object.FindObjectsOfType<InputField>()) {
+				if (_Visible(field) && !string.IsNullOrEmpty(field.text)) {
+					items.Add((field, _OneLine(field.text)));
+				}
+			}
+			foreach (Dropdown dropdown in UnityEngine.Object.FindObjectsOfType<Dropdown>()) {
+				if (_Visible(dropdown) && dropdown.options.Count > 0) {
+					items.Add((dropdown, dropdown.options[dropdown.value].text));
+				}
+			}
+			int stars = 0;
+			foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>()) {
+				Match star = Regex.Match(_Plain(image.gameObject.name), "^Star([1-3]?)$");
+				if (!star.Success || !_Visible(image)) {
+					continue;
+				}
+				if (_Owner(image.transform) != null) {
+					items.Add((image, "stars " + (star.Groups[1].Value.Length > 0 ? star.Groups[1].Value : "1")));
+				} else {
+					stars++;
+				}
+			}
 			var output = new StringBuilder("scene: " + _SceneName() + "\n");
-			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
-				if (_Visible(text) && _Owner(text.transform) == null && !string.IsNullOrEmpty(text.text)) {
-					output.Append("  " + _Plain(text.gameObject.name) + ": " + _OneLine(text.text) + "\n");
-				}
+			foreach (var item in items.Where(i => _Owner(i.owner.transform) == null)) {
+				output.Append("  " + _Plain(item.owner.gameObject.name) + ": " + item.text + "\n");
 			}
-			var buttons = _Buttons();
-			var labels = new Dictionary<Button, List<string>>();
-			foreach (Button button in buttons) {
-				labels[button] = new List<string>();
+			if (stars > 0) {
+				output.Append("  stars: " + stars + "\n");
 			}
-			foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
-				Button owner = _Owner(text.transform);
-				if (owner != null && labels.ContainsKey(owner) && _Visible(text) && !string.IsNullOrEmpty(text.text)) {
-					labels[owner].Add(_OneLine(text.text));
-				}
-			}
-			foreach (Button button in buttons) {
+			foreach (Button button in _Buttons()) {
 				output.Append("  [" + _Label(button) + "]");
-				if (labels[button].Count > 0) {
-					output.Append(" " + string.Join(" | ", labels[button]));
+				var labels = items.Where(i => _Owner(i.owner.transform) == button).Select(i => i.text).ToList();
+				if (labels.Count > 0) {
+					output.Append(" " + string.Join(" | ", labels));
 				}
 				output.Append(button.enabled && button.interactable ? "\n" : " (off)\n");
 			}
@@ -256,17 +300,38 @@ namespace Host {
 		}
 
 		/// <summary>
-		/// The button's name, or "Parent/n" (n its 1-based place under the parent) when another
-		/// visible button has the same name.
+		/// The shortest path that names this button alone among the visible ones: its name, else
+		/// its parents' names (or 1-based places where siblings share a name) before it, starting
+		/// with a name.
 		/// </summary>
 		static string _Label(Button button) {
-			string name = _Plain(button.gameObject.name);
-			Transform parent = button.transform.parent;
-			bool repeated = _Buttons().Count(b => _Plain(b.gameObject.name) == name) > 1;
-			if (!repeated || parent == null) {
+			var buttons = _Buttons();
+			var path = new List<string>();
+			for (Transform t = button.transform; t != null; t = t.parent) {
+				path.Insert(0, _Segment(t));
+				if (char.IsDigit(path[0][0]) && t.parent != null) {
+					continue;
+				}
+				string[] candidate = path.ToArray();
+				if (buttons.Count(b => _Matches(b.transform, candidate, candidate.Length - 1)) == 1) {
+					break;
+				}
+			}
+			return string.Join("/", path);
+		}
+
+		static string _Segment(Transform t) {
+			string name = _Plain(t.gameObject.name);
+			if (t.parent == null) {
 				return name;
 			}
-			return _Plain(parent.gameObject.name) + "/" + _SiblingNumber(button.transform);
+			int same = 0;
+			foreach (Transform sibling in t.parent) {
+				if (_Plain(sibling.gameObject.name) == name) {
+					same++;
+				}
+			}
+			return same > 1 ? _SiblingNumber(t).ToString() : name;
 		}
 
 		static bool _Matches(Transform t, string[] path, int index) {
