@@ -10,12 +10,6 @@ namespace Host
         const string GATEWAY_START_KEY = "graveyardentrance";
         const string GATEWAY_END_KEY = "Graveyard_End";
 
-        /// <summary>
-        /// Obstacles whose names say they lie flat on the ground: units walk over them and turrets
-        /// may stand on them.
-        /// </summary>
-        static readonly string[] FLAT_OBSTACLE_NAMES = { "Decal", "Floor", "DeadSkeleton", "Bones", "goldCoins", "Rune", "racks", "Ivy", "Fern" };
-
         static void _RegisterTiles()
         {
             foreach (KeyValuePair<char, string> entry in Constant.TILE_TYPES)
@@ -75,9 +69,7 @@ namespace Host
                 obstacle.type = entry.Key == GATEWAY_START_KEY ? Obstacle.ObstacleType.GATEWAY_START
                     : entry.Key == GATEWAY_END_KEY ? Obstacle.ObstacleType.GATEWAY_END
                     : Obstacle.ObstacleType.OBSTACLE;
-                bool flat = System.Array.Exists(FLAT_OBSTACLE_NAMES, name => entry.Key.Contains(name));
-                obstacle.isWalkable = flat || obstacle.type != Obstacle.ObstacleType.OBSTACLE;
-                obstacle.isBuildable = flat;
+                obstacle.isWalkable = obstacle.type != Obstacle.ObstacleType.OBSTACLE;
             }
         }
     }
