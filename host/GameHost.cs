@@ -251,17 +251,25 @@ namespace Host {
 		}
 
 		static List<Button> _Buttons() {
-			return UnityEngine.Object.FindObjectsOfType<Button>().Where(_Visible).ToList();
+			return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => _Shown(b.transform)).ToList();
 		}
 
 		/// <summary>
 		/// Active in the hierarchy, enabled, and not under a CanvasGroup faded out to nothing.
 		/// </summary>
 		static bool _Visible(Behaviour behaviour) {
-			if (!behaviour.enabled || !behaviour.gameObject.activeInHierarchy) {
+			return behaviour.enabled && _Shown(behaviour.transform);
+		}
+
+		/// <summary>
+		/// Active in the hierarchy and not under a faded-out CanvasGroup. A disabled Button still
+		/// shows, as in Unity; it only cannot be clicked.
+		/// </summary>
+		static bool _Shown(Transform transform) {
+			if (!transform.gameObject.activeInHierarchy) {
 				return false;
 			}
-			for (Transform t = behaviour.transform; t != null; t = t.parent) {
+			for (Transform t = transform; t != null; t = t.parent) {
 				CanvasGroup group = t.GetComponent<CanvasGroup>();
 				if (group != null && group.alpha <= 0f) {
 					return false;

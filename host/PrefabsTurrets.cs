@@ -110,7 +110,9 @@ namespace Host
             else if (component is BulletLazer)
             {
                 Add<TrailRenderer>(bullet);
-                _TriggerSphere(bullet);
+                // The beam covers the stretch it flew in the last frame, so a fast shot cannot skip a unit.
+                Box(bullet, new Vector3(0f, 0f, -0.5f), new Vector3(0.2f, 0.2f, 1f), true);
+                Kinematic(bullet);
             }
             else if (component is BulletLightning)
             {

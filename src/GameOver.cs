@@ -102,7 +102,7 @@ public class GameOver : MonoBehaviour {
         int starsEarned = _GetStarsEarned();
 
         if (pastStars > 0) {
-            starsEarned = starsEarned - pastStars;
+            starsEarned = Mathf.Max(0, starsEarned - pastStars);
         }
 
         return starsEarned * Constant.GetCoinsPerStar(level);

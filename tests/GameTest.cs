@@ -14,6 +14,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         GameHost.Setup(dataDir);
+        Constant.world = 1;
+        Constant.level = 1;
         GameHost.Boot();
     }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<(Object obj, double at)> destroyQueue = new List<(Object, double)>();
         static List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         static int batchDepth;
+        static long waitCounter;
 
         public static void Step()
         {
@@ -230,6 +231,7 @@ namespace UnityEngine
                     continue;
                 }
                 c.wait = y;
+                c.waitSeq = ++waitCounter;
                 c.yieldFrame = Time.frameCount;
                 c.resumeAt = y is WaitForSeconds w ? Time.now + w.seconds : 0;
                 return;
@@ -251,7 +253,7 @@ namespace UnityEngine
 
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (Coroutine c in coroutines.ToArray())
+            foreach (Coroutine c in coroutines.OrderBy(c => c.waitSeq).ToArray())
             {
                 if (c.done) continue;
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy)
