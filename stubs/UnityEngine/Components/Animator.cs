@@ -20,7 +20,6 @@ namespace UnityEngine
         public int fullPathHash => Animator.StringToHash("Base Layer." + name);
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string n) => n == name || n == "Base Layer." + name;
     }
 
     public class Animator : Behaviour
@@ -45,7 +44,6 @@ namespace UnityEngine
         public void AddTransition(string trigger, string state, float seconds) => m_Transitions[trigger] = (state, seconds);
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         public void SetTrigger(string name)
         {

@@ -72,26 +72,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
-        public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
 
         public static void Save()
         {
@@ -131,7 +114,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message ?? "Null"); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + (message ?? "Null")); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + (message ?? "Null")); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
     }

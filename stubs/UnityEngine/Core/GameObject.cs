@@ -53,8 +53,6 @@ namespace UnityEngine
             set { tagValue = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) { return tagValue == tag; }
-
         public void SetActive(bool value)
         {
             if (activeSelfValue == value) return;
@@ -134,19 +132,9 @@ namespace UnityEngine
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return Collect(typeof(T), includeInactive).OfType<T>().FirstOrDefault();
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return Collect(type, includeInactive).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -195,11 +183,6 @@ namespace UnityEngine
                 return null;
             }
             return SceneObjects().FirstOrDefault(g => g.name == name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return SceneObjects().FirstOrDefault(g => g.tagValue == tag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: mouse buttons, mouse position and keys, set by the host for one frame.
+// Stand-in for Unity's Input: the mouse button and position, set by the host for one frame; no key is ever pressed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,15 +20,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<int> buttonsNext = new HashSet<int>(), buttons = new HashSet<int>();
-        static readonly HashSet<KeyCode> keysNext = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
         static Vector3? positionNext;
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
-        public static bool GetMouseButton(int button) { return buttons.Contains(button); }
-        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return false; }
 
         public static void SetMouseButtonDown(int button, Vector3 screenPosition)
         {
@@ -36,14 +34,10 @@ namespace UnityEngine
             positionNext = screenPosition;
         }
 
-        public static void SetKeyDown(KeyCode key) { keysNext.Add(key); }
-
         internal static void BeginFrame()
         {
             buttons.UnionWith(buttonsNext);
-            keys.UnionWith(keysNext);
             buttonsNext.Clear();
-            keysNext.Clear();
             if (positionNext.HasValue) mousePosition = positionNext.Value;
             positionNext = null;
         }
@@ -51,14 +45,12 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             buttons.Clear();
-            keys.Clear();
         }
 
         internal static void Reset()
         {
             EndFrame();
             buttonsNext.Clear();
-            keysNext.Clear();
             positionNext = null;
             mousePosition = new Vector3(0f, 0f, 0f);
         }

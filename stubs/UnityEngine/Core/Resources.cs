@@ -80,11 +80,5 @@ namespace UnityEngine
             return asset;
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 }

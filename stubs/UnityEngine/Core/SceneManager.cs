@@ -41,7 +41,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data?.name; } }
         public int buildIndex { get { return data?.buildIndex ?? -1; } }
-        public bool IsValid() { return data != null; }
     }
 
     public static class SceneManager

@@ -75,8 +75,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index) { return children[index]; }
-
         public Transform Find(string n)
         {
             Transform current = this;
