@@ -20,13 +20,13 @@ namespace Host {
 
 		public const string Usage =
 			"commands:\n" +
-			"  click <name|path>  press a button by object name, or by a path where names repeat\n" +
+			"  click <name|path>  press a button (or flip a toggle) by object name, or by a path where names repeat\n" +
 			"                     (\"LevelButtons/2\": a parent's name, then a child's name or 1-based index)\n" +
 			"  tap <x> <z>        press the mouse on the map at world position (x, 0, z) for one frame\n" +
 			"  set <name> <value> type into an input field, or pick a dropdown's option (its text or 0-based index)\n" +
 			"  wait <seconds>     let that much game time pass\n" +
 			"  scene <name>       open a scene directly, as the editor plays it\n" +
-			"  show               the scene name, the visible texts and the buttons ([name] label)\n" +
+			"  show               the scene name, the visible texts, the buttons ([name] label) and toggles (on/off)\n" +
 			"  help               this text\n" +
 			"  quit               end";
 
@@ -122,23 +122,27 @@ namespace Host {
 		}
 
 		/// <summary>
-		/// Invokes the onClick of the one active, visible Button matching the name or path, then
-		/// steps until any scene load it started has finished.
+		/// Invokes the onClick of the one active, visible Button matching the name or path (or flips
+		/// that Toggle), then steps until any scene load it started has finished.
 		/// </summary>
 		public static void Click(string nameOrPath) {
 			string[] path = nameOrPath.Split('/').Select(s => s.Trim()).ToArray();
-			List<Button> matches = _Buttons().Where(b => _Matches(b.transform, path, path.Length - 1)).ToList();
+			List<Selectable> matches = _Buttons().Where(b => _Matches(b.transform, path, path.Length - 1)).ToList();
 			if (matches.Count == 0) {
 				throw new ArgumentException("no button \"" + nameOrPath + "\" on screen");
 			}
 			if (matches.Count > 1) {
 				throw new ArgumentException("\"" + nameOrPath + "\" matches " + string.Join(", ", matches.Select(_Label)) + "; use one of those");
 			}
-			Button button = matches[0];
+			Selectable button = matches[0];
 			if (!button.enabled || !button.interactable) {
 				throw new InvalidOperationException(_Label(button) + " is not interactable");
 			}
-			button.onClick.Invoke();
+			if (button is Toggle toggle) {
+				toggle.isOn = !toggle.isOn;
+			} else {
+				((Button)button).onClick.Invoke();
+			}
 			_Settle();
 		}
 
@@ -172,8 +176,8 @@ namespace Host {
 
 		/// <summary>
 		/// The active scene, each visible text or input field not on a button ("Name: text"), the
-		/// stars shown, then each visible button as "[name] its texts", "(off)" when it cannot be
-		/// clicked. A level button's earned stars (its image "Star1".."Star3") show as "stars N".
+		/// stars shown, then each visible button or toggle as "[name] its texts", "on"/"off" for a
+		/// toggle, "(off)" when it cannot be clicked. A level button's earned stars (its image "Star1".."Star3") show as "stars N".
 		/// </summary>
 		public static string Show() {
 			var items = new List<(Component owner, string text)>();
@@ -211,11 +215,14 @@ namespace Host {
 			if (stars > 0) {
 				output.Append("  stars: " + stars + "\n");
 			}
-			foreach (Button button in _Buttons()) {
+			foreach (Selectable button in _Buttons()) {
 				output.Append("  [" + _Label(button) + "]");
 				var labels = items.Where(i => _Owner(i.owner.transform) == button).Select(i => i.text).ToList();
 				if (labels.Count > 0) {
 					output.Append(" " + string.Join(" | ", labels));
+				}
+				if (button is Toggle toggle) {
+					output.Append(toggle.isOn ? " on" : " off");
 				}
 				output.Append(button.enabled && button.interactable ? "\n" : " (off)\n");
 			}
@@ -250,8 +257,8 @@ namespace Host {
 			return float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 
-		static List<Button> _Buttons() {
-			return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => _Shown(b.transform)).ToList();
+		static List<Selectable> _Buttons() {
+			return UnityEngine.Object.FindObjectsOfType<Selectable>().Where(b => (b is Button || b is Toggle) && _Shown(b.transform)).ToList();
 		}
 
 		/// <summary>
@@ -278,9 +285,9 @@ namespace Host {
 			return true;
 		}
 
-		static Button _Owner(Transform t) {
+		static Selectable _Owner(Transform t) {
 			for (; t != null; t = t.parent) {
-				Button button = t.GetComponent<Button>();
+				Selectable button = t.GetComponent<Button>() ?? (Selectable)t.GetComponent<Toggle>();
 				if (button != null) {
 					return button;
 				}
@@ -312,7 +319,7 @@ namespace Host {
 		/// its parents' names (or 1-based places where siblings share a name) before it, starting
 		/// with a name.
 		/// </summary>
-		static string _Label(Button button) {
+		static string _Label(Selectable button) {
 			var buttons = _Buttons();
 			var path = new List<string>();
 			for (Transform t = button.transform; t != null; t = t.parent) {

@@ -5,7 +5,7 @@ namespace Host {
 
 	/// <summary>
 	/// Console entry: boots the game, then runs the commands typed on standard input line by line
-	/// (see GameHost.Usage) until end of input or quit. With no input it shows the first screen.
+	/// (see GameHost.Usage) until end of input, quit, or the game asks to quit. With no input it shows the first screen.
 	/// </summary>
 	public static class Program {
 
@@ -52,6 +52,9 @@ namespace Host {
 					break;
 				}
 				Console.WriteLine(GameHost.Execute(line));
+				if (UnityEngine.Application.quitRequested) {
+					break;
+				}
 			}
 			if (!anyCommand && !interactive) {
 				Console.WriteLine(GameHost.Show());

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -110,6 +111,14 @@ namespace Host {
 			Obj("Content", Obj("WaveList", canvas));
 			Obj("UniitToggles", canvas);
 			Btn("GenerateButton", canvas, tool.__Generate);
+			Btn("SaveButton", canvas, () => {
+				int world = Convert.ToInt32(tool.worldNumber.text), level = Convert.ToInt32(tool.levelNumber.text);
+				MapFile file = MapFile.GetMapFile(world, level);
+				tool.__Save(file);
+				file.Save(world, level, true);
+			});
+			Btn("LoadButton", canvas, () => tool.Load(MapFile.GetMapFile(Convert.ToInt32(tool.worldNumber.text), Convert.ToInt32(tool.levelNumber.text))));
+			Btn("RegenerateButton", canvas, () => new ReGenerateAllWaves().Generate());
 			Btn("BackButton", canvas, () => controller.LoadScene("MainMenu"));
 		}
 	}

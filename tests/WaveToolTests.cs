@@ -28,10 +28,15 @@ public class WaveToolTests : GameTest
     static WaveTool OpenTool()
     {
         Run("scene WaveTool");
-        foreach (Toggle toggle in Object.FindObjectsOfType<Toggle>())
+        int place = 1;
+        foreach (Transform unitToggle in GameObject.Find("UniitToggles").transform)
         {
-            string unit = toggle.transform.Find("Label").GetComponent<Text>().text;
-            toggle.isOn = Allowed.Any(code => Constant.UNIT_PROPERTIES[code].name == unit);
+            string unit = unitToggle.Find("Toggle/Label").GetComponent<Text>().text;
+            if (!Allowed.Any(code => Constant.UNIT_PROPERTIES[code].name == unit))
+            {
+                Assert.Equal("clicked UniitToggles/" + place + "/Toggle", Run("click UniitToggles/" + place + "/Toggle"));
+            }
+            place++;
         }
         GameHost.Set("WavesToGenerate", "5");
         GameHost.Set("MaxUnitTypesPerWave", "2");
@@ -75,19 +80,44 @@ public class WaveToolTests : GameTest
         {
             WaveTool tool = OpenTool();
             string waves = Describe(tool.GetGeneratedWaves());
-            MapFile file = MapFile.GetMapFile(2, 2);
-            tool.__Save(file);
-            file.Save(2, 2, true);
+            Run("set WorldNumber 2");
+            Run("set LevelNumber 2");
+            Assert.Equal("clicked SaveButton", Run("click SaveButton"));
 
             Run("scene WaveTool");
+            Run("set WorldNumber 2");
+            Run("set LevelNumber 2");
+            Run("click LoadButton");
             tool = Object.FindObjectOfType<WaveTool>();
-            tool.Load(MapFile.GetMapFile(2, 2));
-            Run("wait 0.1");
             Assert.Equal(waves, Describe(tool.GetGeneratedWaves()));
             Assert.Equal(5, WaveItems().Count);
             Assert.Equal(250f, tool.GetStartingMoney());
             Assert.Equal(250f, MapFile.GetMapFile(2, 2).startingMoney);
-            Assert.Equal(3, Object.FindObjectsOfType<Toggle>().Count(t => t.isOn));
+            string[] toggles = GameHost.Show().Split('\n').Where(line => line.Contains("UniitToggles/")).ToArray();
+            Assert.Equal(Constant.UNIT_PROPERTIES.Count, toggles.Length);
+            Assert.Equal(Allowed.Select(code => Constant.UNIT_PROPERTIES[code].name + " on").OrderBy(t => t),
+                toggles.Where(line => line.EndsWith(" on")).Select(line => line.Substring(line.IndexOf("] ") + 2)).OrderBy(t => t));
+        }
+        finally
+        {
+            Application.dataPath = assets;
+        }
+    }
+
+    [Fact]
+    public void SaveWithoutStartingMoneyWritesNothing()
+    {
+        string assets = UseAssetsCopy();
+        try
+        {
+            string level = Path.Combine(Application.dataPath, "Resources", "Levels", "1", "1.bytes");
+            byte[] before = File.ReadAllBytes(level);
+            Run("scene WaveTool");
+            Run("set WorldNumber 1");
+            Run("set LevelNumber 1");
+            Run("click GenerateButton");
+            Assert.StartsWith("error: FormatException", Run("click SaveButton"));
+            Assert.Equal(before, File.ReadAllBytes(level));
         }
         finally
         {
@@ -108,7 +138,8 @@ public class WaveToolTests : GameTest
         MapFile before = MapFile.GetMapFile(1, 1);
         try
         {
-            new ReGenerateAllWaves().Generate();
+            Run("scene WaveTool");
+            Run("click RegenerateButton");
             float difficulty = 0f;
             for (int i = 0; i < expected.Length; i++)
             {
