@@ -177,7 +177,8 @@ namespace Host {
 		/// <summary>
 		/// The active scene, each visible text or input field not on a button ("Name: text"), the
 		/// stars shown, then each visible button or toggle as "[name] its texts", "on"/"off" for a
-		/// toggle, "(off)" when it cannot be clicked. A level button's earned stars (its image "Star1".."Star3") show as "stars N".
+		/// toggle, "(off)" when it cannot be clicked. A level button's earned stars (its image
+		/// "Star1".."Star3") show as "stars N".
 		/// </summary>
 		public static string Show() {
 			var items = new List<(Component owner, string text)>();

@@ -5,7 +5,8 @@ namespace Host {
 
 	/// <summary>
 	/// Console entry: boots the game, then runs the commands typed on standard input line by line
-	/// (see GameHost.Usage) until end of input, quit, or the game asks to quit. With no input it shows the first screen.
+	/// (see GameHost.Usage) until end of input, quit, or the game asks to quit. With no input it
+	/// shows the first screen.
 	/// </summary>
 	public static class Program {
 
