@@ -481,7 +481,7 @@ public class BuildingComponent : MonoBehaviour {
 
         // WaitForSecondsRealtime keeps the animation running while the game's time scale is paused
         // or changed.
-        while (turret.transform.position.y < 0.5f) {
+        while (turret.transform.position.y < 0.5f && allTurrets.Contains(turret.GetComponent<TurretComponent>())) {
             Vector3 pos = turret.transform.position;
             pos.y += moveSpeed;
             if (pos.y > 0.5f) {

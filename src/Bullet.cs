@@ -177,7 +177,7 @@ public abstract class Bullet : MonoBehaviour
 
         UnitComponent unitComponent = unitToDamage.GetComponent<UnitComponent>();
 
-        if (unitComponent == null)
+        if (unitComponent == null || !unitComponent.IsAlive())
         {
             return;
         }
@@ -191,7 +191,7 @@ public abstract class Bullet : MonoBehaviour
         unitComponent.TakeDamage(damage);
 
         // Checked after TakeDamage so the killing hit counts as a kill; the damage itself is
-        // reported on every hit.
+        // reported on every hit of a living unit.
         if (unitComponent == null || !unitComponent.IsAlive())
         {
             this.turret.UnitKilled();
@@ -201,11 +201,11 @@ public abstract class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing once the target transform has been destroyed.
+    /// Does nothing once the target transform has been destroyed or reused as another unit.
     /// </summary>
     public virtual void Damage()
     {
-        if (this.target == null)
+        if (this.GetTargetAliveOrDead() == null)
         {
             return;
         }

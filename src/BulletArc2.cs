@@ -25,6 +25,7 @@ public class BulletArc2 : BulletExplode
         this.fYFactor = this.totalTimeToHit / 5f;
         this.fZFactor = this.totalTimeToHit / 5f;
         this.currentTime = 0;
+        this.startPosition = this.transform.position;
     }
 
     public override void BulletUpdate()
@@ -36,11 +37,11 @@ public class BulletArc2 : BulletExplode
 
     void MoveObject(float fFraction)
     {
-        // AtoB is measured from the current position each frame, so each step is a fraction of the
-        // remaining gap, not of the whole path.
-        Vector3 AtoB = this.GetTargetPosition() - this.transform.position;
+        // AtoB is measured from where the shot started, so the sine bulge is added once, not
+        // every frame.
+        Vector3 AtoB = this.GetTargetPosition() - this.startPosition;
 
-        Vector3 vector3ToGo = this.transform.position;
+        Vector3 vector3ToGo = this.startPosition;
         vector3ToGo.x += AtoB.x * fFraction;
         // The sine term lifts the shot and pushes it along world Z, peaking when the fraction
         // reaches 0.5.

@@ -53,6 +53,11 @@ public class BulletExplode : Bullet
 
     protected void _Explode()
     {
+        // A spent shot explodes once; its trigger still fires while the effect plays.
+        if (this.IsDone())
+        {
+            return;
+        }
         // Done is set first so Update stops moving the shot while the effect plays.
         this.Done();
         this._DealExplosiveDamage();

@@ -112,7 +112,7 @@ public class BulletLightning : Bullet
 
             // Damage falls with the jump number. For example, damage 30 gives 30, then 15, 10 and
             // 7.5.
-            damages.Add(currentUnit, GetTurret().GetDamage() / currentZap);
+            damages.Add(currentUnit, GetTurret().GetDamage() / (currentZap + 1));
 
         }
 

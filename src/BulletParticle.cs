@@ -93,15 +93,15 @@ public class BulletParticle : Bullet {
 
 		Debug.Log(timeSinceLastDamage);
 		Debug.Log(unitBurned);
-		if (timeSinceLastDamage.ContainsKey(unitBurned.GetInstanceID()) ) {
-			timeSinceLastDamage[unitBurned.GetInstanceID()] -= Time.deltaTime;
+		if (timeSinceLastDamage.ContainsKey(unit.GetInstanceID()) ) {
+			timeSinceLastDamage[unit.GetInstanceID()] -= Time.deltaTime;
 		} else {
-			timeSinceLastDamage.Add(unitBurned.GetInstanceID(), 0f);
+			timeSinceLastDamage.Add(unit.GetInstanceID(), 0f);
 		}
 
-		if (timeSinceLastDamage[unitBurned.GetInstanceID()] <= 0) {
-			Damage();
-			timeSinceLastDamage[unitBurned.GetInstanceID()] = damageInterval;
+		if (timeSinceLastDamage[unit.GetInstanceID()] <= 0) {
+			Damage(unitBurned);
+			timeSinceLastDamage[unit.GetInstanceID()] = damageInterval;
 		}
 	}
 }

@@ -100,11 +100,11 @@ public class MovementComponent : MonoBehaviour {
         if (nodes != null) {
             hasTarget = true;
             _SetPath(nodes);
+            // A recalculated path starts at the unit's own tile, so the index resets to 0.
+            curretPathIndex = 0;
         }
 
         readyToGo = true;
-        // A recalculated path starts at the unit's own tile, so the index resets to 0.
-        curretPathIndex = 0;
     }
 
     private LinkedList<SettlersEngine.MyPathNode> _GetUnitDestinationTile() {
@@ -215,7 +215,7 @@ public class MovementComponent : MonoBehaviour {
 
         Vector3 positionTiles = new Vector3();
 
-        for (int i = 0; i < tilesPassedFlooredInt; i++) {
+        for (int i = 0; i < tilesPassedFlooredInt && i < pathToTake.Length; i++) {
             Tile tile = pathToTake[i];
 
             positionTiles.x += tile.GetWorldPositionX();

@@ -88,12 +88,11 @@ public class Turret {
 	}
 
 	/// <summary>
-	/// Subtracts upgrades[currentLevel] after the decrement; e.g. from level 3 this removes
-	/// upgrades[2], not the bonuses added on reaching 3.
+	/// Subtracts the bonuses added on reaching the current level, e.g. upgrades[3] from level 3.
 	/// </summary>
 	public void Downgrade() {
-		currentLevel--;
 		var upgrade = upgrades[currentLevel];
+		currentLevel--;
 		damage -= upgrade.damage;
 		rateOfFire -= upgrade.rateOfFire;
 		range -= upgrade.range;
@@ -101,6 +100,7 @@ public class Turret {
 		effectPercent -= upgrade.effectPercent;
 		firePoints -= upgrade.firePoints;
 		maxChains -= upgrade.maxChains;
+		upgrade = currentLevel > 1 ? upgrades[currentLevel] : Constant.TURRET_PROPERTIES[turretCode];
 		spritePath = upgrade.spritePath;
 		unlockCost = upgrade.unlockCost;
 	}

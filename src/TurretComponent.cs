@@ -166,13 +166,8 @@ public abstract class TurretComponent : Obstacle {
 		_SwapTurretBody();
 	}
 
-	/// <summary>
-	/// Always reports success even when Upgrade(true) refused, so callers of this overload cannot
-	/// detect a failed upgrade.
-	/// </summary>
 	public virtual bool Upgrade() {
-		Upgrade(true);
-		return true;
+		return Upgrade(true);
 	}
 
 	public void SwapTurretBody(int levelNumber) {

@@ -58,7 +58,7 @@ public class TurretShooting : TurretTarget {
 			// While idle the timer keeps running down in 0.08 s steps, so a turret that waited
 			// fires as soon as a target appears.
 			while (IsPaused() || IsStunned() || !_hasTarget()) {
-				timer -= Time.deltaTime;
+				timer -= 0.08f;
 				yield return new WaitForSeconds(0.08f);
 			}
 			if (timer > 0f) {

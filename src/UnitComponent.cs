@@ -102,6 +102,7 @@ public class UnitComponent: MonoBehaviour {
         if (healEffect != null) {
             healEffect.transform.SetParent(null);
             SimplePool.Despawn(healEffect);
+            healEffect = null;
         }
         // A fresh ID on despawn means anything holding the old ID will not match this object after
         // it is reused.
@@ -196,7 +197,7 @@ public class UnitComponent: MonoBehaviour {
         // ticks.
         float healBase = (health - currentHealth)/10.0f;
         float totalHealed = 0;
-        while (totalHealed < amount) {
+        while (totalHealed < amount && healBase > 0) {
             if (!isAlive) {
                 _HealEffect(caster, false);
                 break;

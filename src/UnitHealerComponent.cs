@@ -30,7 +30,7 @@ public class UnitHealerComponent: UnitComponent {
 
     private void _Heal() {
         Constant.GetLevelLoader().ForeachUnit(u => {
-            // Only hurt units: a heal on a unit at full health never ends.
+            // Only hurt units.
             if (u != this && u.GetCurrentHealth() < u.GetHealth() && Vector3.Distance(transform.position, u.transform.position) <= healRange) {
                 u.Heal(gameObject, healPercentage);
             }

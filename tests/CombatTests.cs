@@ -129,8 +129,78 @@ public class CombatTests : GameTest
         var third = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 4.5f);
         Engine.Wait(1.5f);
         Assert.True(Lost(third) > 0f);
-        Assert.Equal(Lost(first), Lost(second));
-        Assert.Equal(Lost(first), 2 * Lost(third));
+        Assert.Equal(Lost(first), 2 * Lost(second), 3);
+        Assert.Equal(Lost(first), 3 * Lost(third), 3);
+    }
+
+    [Fact]
+    public void ShotWhoseTargetIsReusedAsAnotherUnitHitsNothing()
+    {
+        StartLevel();
+        var turret = Build(9.25f, 6.25f, Constant.TURRET_BASIC);
+        var target = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 5.5f);
+        while (!Object.FindObjectsOfType<BulletMachineGun>().Any(b => b.IsSeeking()))
+        {
+            Engine.Step();
+        }
+        float damage = turret.damageTracker;
+        target.TakeDamage(target.GetCurrentHealth());
+        var reused = Spawn(Constant.UNIT_ZOMBIE, 2f, 5f);
+        Assert.Same(target, reused);
+        Engine.Wait(0.5f);
+        Assert.Equal(0f, Lost(reused));
+        Assert.Equal(damage, turret.damageTracker);
+    }
+
+    [Fact]
+    public void BeamThroughADyingBodyCreditsNoKillOrDamage()
+    {
+        StartLevel();
+        var turret = Build(9.25f, 6.25f, Constant.TURRET_LAZER);
+        var body = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 5.5f);
+        body.hasDeathAnimation = true;
+        body.TakeDamage(body.GetCurrentHealth());
+        var target = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 4.75f);
+        Engine.Wait(1f);
+        Assert.True(Lost(target) > 0f);
+        Assert.Equal(0, turret.unitsKilled);
+        Assert.Equal(Lost(target), turret.damageTracker, 3);
+    }
+
+    [Fact]
+    public void FlameParticlesBurnTheUnitTheyHitOnceAnInterval()
+    {
+        StartLevel();
+        var turret = Build(9.25f, 6.25f, Constant.TURRET_FLAME_THORWER);
+        var target = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 5.5f);
+        var burned = Spawn(Constant.UNIT_ZOMBIE, 10.25f, 6f);
+        for (int i = 0; i < 200 && Lost(target) == 0f; i++)
+        {
+            Engine.Step();
+        }
+        var flame = Object.FindObjectsOfType<BulletParticle>().Single(b => b.IsSeeking());
+        flame.OnParticleCollision(burned.gameObject);
+        flame.OnParticleCollision(target.gameObject);
+        Assert.Equal(turret.stats.damage, Lost(target));
+        Assert.Equal(turret.stats.damage, Lost(burned));
+    }
+
+    [Fact]
+    public void SpentMortarShellDoesNotExplodeAgain()
+    {
+        StartLevel();
+        Build(9.25f, 6.25f, Constant.TURRET_MORTAR);
+        var target = Spawn(Constant.UNIT_ZOMBIE, 9.25f, 5.5f);
+        var passer = Spawn(Constant.UNIT_ZOMBIE, 2f, 5f);
+        for (int i = 0; i < 200 && Lost(target) == 0f; i++)
+        {
+            Engine.Step();
+        }
+        float lost = Lost(target);
+        var shell = Object.FindObjectsOfType<BulletArc2>().Single(b => b.IsDone());
+        passer.transform.position = shell.transform.position;
+        Engine.Wait(0.2f);
+        Assert.Equal(lost, Lost(target));
     }
 
     [Fact]
@@ -172,6 +242,32 @@ public class CombatTests : GameTest
         Engine.Wait(5f);
         Assert.Equal(65f, near.GetCurrentHealth());
         Assert.Equal(30f, far.GetCurrentHealth());
+    }
+
+    [Fact]
+    public void HealEndsOnAFullHealthUnitAndShowsItsEffectOnAReusedUnit()
+    {
+        StartLevel();
+        var healer = Spawn(Constant.UNIT_HEALER, 5f, 8f);
+        var unit = Spawn(Constant.UNIT_SOLDIER, 6f, 8f);
+        unit.Heal(healer.gameObject, 0.3f);
+        Engine.Wait(1.5f);
+        unit.TakeDamage(70f);
+        unit.Heal(healer.gameObject, 0.3f);
+        Engine.Wait(1f);
+        Assert.True(unit.GetCurrentHealth() > 30f);
+        Assert.NotNull(HealEffect(unit));
+        unit.TakeDamage(1000f);
+        var reused = Spawn(Constant.UNIT_SOLDIER, 6f, 8f);
+        Assert.Same(unit, reused);
+        reused.TakeDamage(70f);
+        Engine.Wait(1f);
+        Assert.NotNull(HealEffect(reused));
+    }
+
+    static Transform HealEffect(UnitComponent unit)
+    {
+        return unit.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name.StartsWith("HealEffect"));
     }
 
     [Fact]
