@@ -7,6 +7,7 @@ public class Alert : MonoBehaviour {
   private GameObject alertTextObject;
   private string message = null;
   private float alertTime = 2.5f;
+  private int lastAlert = 0;
 
   public void Awake() {
     alertTextObject = transform.Find("AlertText").gameObject;
@@ -37,17 +38,22 @@ public class Alert : MonoBehaviour {
   }
 
   /// <summary>
-  /// Clears whatever message is current when the time runs out, not necessarily the one it was
-  /// started for.
+  /// Clears the message when the time runs out, unless a newer alert has been set since.
   /// </summary>
   private IEnumerator ShowForTime(float time) { // clears the message after the given time
+    int alert = ++lastAlert;
     yield return new WaitForSeconds(time);
-    message = null;
+    if (alert == lastAlert) {
+      message = null;
+    }
   }
 
   private IEnumerator Show() { // clears the message after alertTime seconds
+    int alert = ++lastAlert;
     yield return new WaitForSeconds(alertTime);
 
-    message = null;
+    if (alert == lastAlert) {
+      message = null;
+    }
   }
 }

@@ -171,8 +171,10 @@ public class ChooseWeapons : MonoBehaviour {
 
 	public void __Preview(int slotNumber) 
 	{
-		// A slot holding -1 would look up turret code -1 here.
 		int nextTurretCode = slotsOccupied [slotNumber];
+		if (nextTurretCode == -1) {
+			return;
+		}
 		_SelectTurret (nextTurretCode, _GetDefaultLevel (nextTurretCode));
 	}
 
@@ -249,10 +251,6 @@ public class ChooseWeapons : MonoBehaviour {
 		// Change the image of the popup
 		NewPopup.SetFeaturedImage(Constant.GetSprite(selectedTurret.stats.spritePath));
 
-		// Switching to the next default level before the log below means the logged name and level
-		// come from the newly selected turret, not the one bought.
-		_SelectTurret (selectedTurret.GetCode (), _GetDefaultLevel (selectedTurret.GetCode ()));
-
 		// Fire off popup
 		Constant.PlaySound (107, 1f);
 		Utility.ShowPopup(NewPopup);
@@ -265,6 +263,8 @@ public class ChooseWeapons : MonoBehaviour {
 		};
 
 		FirebaseAnalytics.LogEvent ("event_unlock_turret", LoadEventParameters);
+
+		_SelectTurret (selectedTurret.GetCode (), _GetDefaultLevel (selectedTurret.GetCode ()));
 
 		// Update UI
 		int turretCode = selectedTurret.GetCode ();

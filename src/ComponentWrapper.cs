@@ -20,7 +20,7 @@ public abstract class ComponentWrapper
         this.transform = this.gameObject.transform;
     }
 
-    public T GetComponent<T>() { return (T)System.Convert.ChangeType(this.component, typeof(T)); }
+    public T GetComponent<T>() { return (T)(object)this.component; }
 
     public MonoBehaviour GetComponent() { return this.component; }
 

@@ -35,12 +35,10 @@ public class FPSDisplay: MonoBehaviour {
         frameCount++;
         dt += Time.deltaTime;
 
-        // Subtracting one interval instead of zeroing keeps the leftover time, so refreshes do not
-        // drift.
         if (dt > 1.0 / updateRate) {
             fps = frameCount / dt;
             frameCount = 0;
-            dt -= 1.0f / updateRate;
+            dt = 0;
             fpsCounter.text = Convert.ToString(fps);
         }
     }

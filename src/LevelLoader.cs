@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Runs a level's waves: shows the current and next wave, counts down, spawns units and calls Win
@@ -48,7 +49,7 @@ public class LevelLoader : MonoBehaviour {
 		// XmlNodeList gives null for an index past the end, so a map without a Light element uses
 		// the default below.
 		if(lights[0] != null) {
-			return float.Parse(lights[0].InnerText);
+			return float.Parse(lights[0].InnerText, CultureInfo.InvariantCulture);
 		}
 		return 0.9f; // the default light intensity if it isn't set
 	}
@@ -56,7 +57,7 @@ public class LevelLoader : MonoBehaviour {
 	// get the XML starting money amount and load it in as a float
 	public float GetLevelStartingMoney(){
 		// The Money element is required; without it the indexer gives null and this throws.
-		return float.Parse(xmlDoc.GetElementsByTagName("Money")[0].InnerText);
+		return float.Parse(xmlDoc.GetElementsByTagName("Money")[0].InnerText, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -125,7 +126,9 @@ public class LevelLoader : MonoBehaviour {
 				waveUnitMultipliers.Add (subwave.unit, subwave.buff); // add it's unit code and buff amount to the list
 			}
 		}
-		Constant.GetInfoPanel ().SetWaveUnitDetails (waveNumber, waveUnitMultipliers); // update the dictionary in the wave unit detaile
+		if(infoPanel != null) {
+			infoPanel.SetWaveUnitDetails (waveNumber, waveUnitMultipliers); // update the dictionary in the wave unit detaile
+		}
 	}
 
 	public int GetTotalWavesCount() {

@@ -17,7 +17,7 @@ public static class SaveLoad
         if (File.Exists(Application.persistentDataPath + "/savedGamesNew.gd"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/savedGamesNew.gd", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/savedGamesNew.gd", FileMode.Open);
             PlayersProgress save = (PlayersProgress)bf.Deserialize(file);
             file.Close();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -193,6 +194,44 @@ public class LevelTests : GameTest
         Build(10.25f, 7.25f);
         Do("click InfoButton");
         Assert.Contains("DetailLabel: Machine Gun Level 1", Run("show"));
+    }
+
+    [Fact]
+    public void WavesRunInASceneWithoutAnInfoPanel()
+    {
+        EnterLevel();
+        UnityEngine.Object.Destroy(GameObject.Find("InfoPanel"));
+        Do("wait 0.1");
+        Do("click PlayButton");
+        Assert.True(WaitUntil(() => Text("WaveText") == "Wave 1/30", 5f));
+        Assert.Contains("[NextWaveInfo/WaveInfoContent/WaveInfoItem]", Run("show"));
+    }
+
+    [Fact]
+    public void LevelXmlNumbersReadTheSameInACommaDecimalLocale()
+    {
+        EnterLevel();
+        LevelLoader loader = GameObject.Find("GameManager").GetComponent<LevelLoader>();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            loader.Load("<Level><Light>0.75</Light><Money>120.5</Money></Level>");
+            Assert.Equal(0.75f, loader.GetLevelLightIntensity());
+            Assert.Equal(120.5f, loader.GetLevelStartingMoney());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void TileGivesItsComponentAsABaseType()
+    {
+        EnterLevel();
+        Tile tile = Constant.GetMap().GetClosestTileAtVector(new Vector3(6.3f, 0f, 7f));
+        Assert.Same(tile.GetComponent(), tile.GetComponent<MonoBehaviour>());
     }
 
     [Fact]

@@ -142,6 +142,18 @@ public class LoadoutTests : GameTest
     }
 
     [Fact]
+    public void EmptySlotClickKeepsTheShownTurret()
+    {
+        OpenLoadout(0);
+        GameHost.Click("SlotsList/5");
+        GameHost.Click("UnequipButton");
+        GameHost.Click("SlotsList/5");
+        string shown = Run("show");
+        Assert.Contains("DetailLabel: Ice Tower Level 2", shown);
+        Assert.Contains("[EquipButton] Equip", shown);
+    }
+
+    [Fact]
     public void TurretSelectFillsAFreedSlotAndStarts()
     {
         Run("scene TurretSelect");
