@@ -134,9 +134,8 @@ public class ObjectiveSelectButton : Objective {
 
   override public void Indicate() {
     base.Indicate();
-    // The listener is added on each Indicate and never removed, so calling Indicate again adds
-    // another.
-    button.onClick.AddListener(() => { this.ButtonClicked(); });
+    // Added on each Indicate and removed on completion.
+    button.onClick.AddListener(this.ButtonClicked);
     arrow = SimplePool.Spawn((GameObject)Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
     TutorialArrow arrowScript = arrow.GetComponent<TutorialArrow>();
     arrowScript.locationType = TutorialArrow.LocationType.ScreenSpace;
@@ -150,6 +149,7 @@ public class ObjectiveSelectButton : Objective {
   override public void Update() {}
 
   override public void OnComplete() {
+    button.onClick.RemoveListener(this.ButtonClicked);
     SimplePool.Despawn(arrow);
   }
 

@@ -10,6 +10,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.RemoveAll(l => l == call);
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
     }
 }
