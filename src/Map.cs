@@ -60,8 +60,8 @@ public class Map : MonoBehaviour {
 			return;
 		}
 
-		mapSizeX = 100;
-		mapSizeZ = 100;
+		mapSizeX = mapFile.mapSizeX;
+		mapSizeZ = mapFile.mapSizeZ;
 
 		tilesPosition = new Tile[mapSizeX, mapSizeZ];
 
@@ -92,6 +92,7 @@ public class Map : MonoBehaviour {
 		}
 
         gatewayStartingPoints = new List<GameObject>();
+		gatewayEndingPoints = new List<GameObject>();
 
 		// Game objects with no matching obstacle type are collected here and not instantiated.
 		List<KeyValuePair<string, ObjectState>> Notused = new List<KeyValuePair<string, ObjectState>>();
@@ -218,11 +219,9 @@ public class Map : MonoBehaviour {
 		// last row and column, so overlapping 2x2 blocks are produced.
 		int MapMaxX = mapFile.mapSizeX - 1;
 		int MapMaxZ = mapFile.mapSizeZ - 1;
-		// Scans two cells beyond the file's map size; cells with no tile are skipped, so only the
-		// array size limits this.
-		for (int x = 0; x <= mapFile.mapSizeX + 1; x++)
+		for (int x = 0; x < mapFile.mapSizeX; x++)
 		{
-			for (int z = 0; z <= mapFile.mapSizeZ + 1; z++)
+			for (int z = 0; z < mapFile.mapSizeZ; z++)
 			{
 				n0 = tilesPosition[x, z];
 				if (n0 == null)
@@ -442,13 +441,14 @@ public class Map : MonoBehaviour {
 
 	private bool _IsOutOfBounds(int x, int z)
     {
-		// Bounds come from the loaded map file, not from the static sizes, and allow one cell past
-		// mapSizeX/mapSizeZ.
-		return x < 0 || z < 0 || x >= mapFile.mapSizeX + 1 || z >= mapFile.mapSizeZ + 1;
+		// Bounds come from the loaded map file, not from the static sizes.
+		return x < 0 || z < 0 || x >= mapFile.mapSizeX || z >= mapFile.mapSizeZ;
 	}
 
 	public Tile GetTileAtLocalPosition(int PosX, int PosZ)
     {
+		if (_IsOutOfBounds(PosX, PosZ))
+			return null;
 		return tilesPosition[PosX, PosZ];
     }
 
@@ -495,8 +495,7 @@ public class Map : MonoBehaviour {
 
 	public bool IsLocalPositionInRange(int x, int z)
 	{
-		// Zero is rejected on both axes, so row 0 and column 0 count as out of range.
-		return x > 0 && z > 0 && x < mapSizeX && z < mapSizeZ;
+		return x >= 0 && z >= 0 && x < mapSizeX && z < mapSizeZ;
 	}
 
 	public Vector3 GetBlockCenter(List<Tile> block)
@@ -701,7 +700,7 @@ public class Map : MonoBehaviour {
 
 				Tile t2 = tilesPosition[wantedPosX, wantedPosZ];
 
-				if (t2.IsOccupied() && !allowOccupied)
+				if (t2 == null || (t2.IsOccupied() && !allowOccupied))
 					return false;
 
 				// Every tile in the block must match the requested outOfBounds state exactly.
@@ -714,7 +713,7 @@ public class Map : MonoBehaviour {
 
 	public void MoveEverything(int x, int z)
 	{
-		ForeachTile((t) =>
+		ForeachTileAll((t) =>
 		{
 			t.SetLocalPosition(t.GetLocalPositionX() + x, t.GetLocalPositionZ() + z);
 			t.SetWorldPosition(t.GetWorldPositionX() + (x * tileSizeX), t.GetWorldPositionZ() + (z * tileSizeZ));
@@ -728,10 +727,9 @@ public class Map : MonoBehaviour {
 			}
 		});
 
-		// The grid is rebuilt from the shifted positions; tiles shifted off the array or out of
-		// bounds are not re-added.
+		// The grid is rebuilt from the shifted positions.
 		tilesPosition = new Tile[mapSizeX, mapSizeZ];
-		Constant.GetMap().ForeachTile((t) =>
+		Constant.GetMap().ForeachTileAll((t) =>
 		{
 			tilesPosition[t.GetLocalPositionX(), t.GetLocalPositionZ()] = t;
 		});

@@ -72,9 +72,9 @@ public class MapFile
         GameObject lightGameObject = GameObject.Find("Directional light");
         if (lightGameObject == null) return;
         Light lightComponent = lightGameObject.GetComponent<UnityEngine.Light>();
-        lightComponent.intensity = 0.6f;
-        lightComponent.gameObject.transform.position = new Vector3(0, 3f, 0f);
-        lightComponent.gameObject.transform.rotation = Quaternion.Euler(new Vector3(90f, -30f, 0f));
+        lightComponent.intensity = lightIntensity;
+        lightComponent.gameObject.transform.position = new Vector3(GetLightPosition().x, GetLightPosition().y, GetLightPosition().z);
+        lightComponent.gameObject.transform.rotation = Quaternion.Euler(new Vector3(GetLightRotation().x, GetLightRotation().y, GetLightRotation().z));
     }
 
     /// <summary>
@@ -190,11 +190,11 @@ public class MapFile
             return null;
         }
 
-        FileStream file = File.Open(GetPath(world, level), FileMode.Open);
-
-        MapFile mapFile = (MapFile)bf.Deserialize(file);
-        file.Close();
-        return mapFile;
+        using (FileStream file = File.Open(GetPath(world, level), FileMode.Open))
+        {
+            MapFile mapFile = (MapFile)bf.Deserialize(file);
+            return mapFile;
+        }
     }
 
     /// <summary>
@@ -215,7 +215,8 @@ public class MapFile
         // The editor reads the file on disk directly. Built players only have the copy bundled in
         // Resources.
         MapFile mapFile = Application.isEditor ? _LoadUsingFileStream(world, level) : _LoadUsingResources(world, level);
-        _ProcessLoadedFile(mapFile);
+        if (mapFile != null)
+            _ProcessLoadedFile(mapFile);
     }
 
     public static MapFile GetMapFile(int world, int level)

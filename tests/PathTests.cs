@@ -111,6 +111,16 @@ public class PathTests : GameTest
     }
 
     [Fact]
+    public void BlockSearchStaysOnTheMapAndSkipsMissingTiles()
+    {
+        Assert.False(map.IsBlockOpen(At(37, 5), false, 2, 2, false));
+
+        map.DeleteTile(At(10, 5));
+        Assert.False(map.IsBlockOpen(At(9, 4), false, 2, 2, false));
+        Assert.DoesNotContain(null, map.GetRandomBlockPosition(false, false, 2, 2));
+    }
+
+    [Fact]
     public void NoPathWhenTheEndIsWalledOff()
     {
         TurretComponent turret = LevelTests.Build(18.25f, 6.25f);
