@@ -215,8 +215,8 @@ public abstract class TurretComponent : Obstacle {
 
 		_SwapTurretBody();
 
-		// Rises back to the fixed height 0.5.
-		while (transform.position.y < heightLevel) {
+		// Rises back to the fixed height 0.5, unless the turret was sold meanwhile.
+		while (transform.position.y < heightLevel && Constant.GetBuildingComponent().allTurrets.Contains(this)) {
 			var pos = transform.position;
 			pos.y += moveSpeed;
 			if (pos.y > heightLevel) {
