@@ -73,8 +73,8 @@ public class MapFile
         if (lightGameObject == null) return;
         Light lightComponent = lightGameObject.GetComponent<UnityEngine.Light>();
         lightComponent.intensity = lightIntensity;
-        lightComponent.gameObject.transform.position = new Vector3(GetLightPosition().x, GetLightPosition().y, GetLightPosition().z);
-        lightComponent.gameObject.transform.rotation = Quaternion.Euler(new Vector3(GetLightRotation().x, GetLightRotation().y, GetLightRotation().z));
+        lightComponent.gameObject.transform.position = GetLightPosition().ConvertToVector();
+        lightComponent.gameObject.transform.rotation = Quaternion.Euler(GetLightRotation().ConvertToVector());
     }
 
     /// <summary>
@@ -190,11 +190,11 @@ public class MapFile
             return null;
         }
 
-        using (FileStream file = File.Open(GetPath(world, level), FileMode.Open))
-        {
-            MapFile mapFile = (MapFile)bf.Deserialize(file);
-            return mapFile;
-        }
+        using FileStream file = File.Open(GetPath(world, level), FileMode.Open);
+
+        MapFile mapFile = (MapFile)bf.Deserialize(file);
+        file.Close();
+        return mapFile;
     }
 
     /// <summary>
