@@ -73,7 +73,7 @@ public class ChooseTurrets : MonoBehaviour
 		}
 
 		if (sound) {
-			Constant.PlaySound(4);
+			Constant.PlaySound(Constant.SOUND_THUD_1);
 		}
 		slotsOccupied [slotNumber] = turretCode;
 
@@ -91,7 +91,7 @@ public class ChooseTurrets : MonoBehaviour
 			return;
 		}
 
-		Constant.PlaySound(8);
+		Constant.PlaySound(Constant.SOUND_DROP);
 		slotsUI [slotNumber].transform.Find("Image").gameObject.GetComponent<Image>().sprite = null;
 		// This reads the turret code before the slot is reset to -1; swapping the two lines would
 		// look up -1 in turretsUI.
@@ -118,7 +118,7 @@ public class ChooseTurrets : MonoBehaviour
 		}
 
 		Constant.SaveSelectedTurrets (slotsOccupied);
-		Constant.PlaySound(1);
+		Constant.PlaySound(Constant.SOUND_BUTTON);
 		Utility.LoadScene ("RunLevel");
 	}
 

@@ -132,7 +132,7 @@ public class ChooseWeapons : MonoBehaviour {
 
 	public void __PurchaseConsumable(int consumableId) {
 		if (Constant.money >= Constant.CONSUMABLE_PROPERTIES [consumableId].cost) {
-			Constant.PlaySound (16, 1f);
+			Constant.PlaySound (Constant.SOUND_UPGRADE, 1f);
 			Constant.GetProgress().AddConsumable(consumableId);
 
 			Text countObject = consumablesUI [consumableId].transform.Find("Count").GetComponent<Text>();
@@ -141,7 +141,7 @@ public class ChooseWeapons : MonoBehaviour {
 			// the count in progress could drift apart.
 			countObject.text = Convert.ToString(Convert.ToInt32(countObject.text) + 1);
 		} else {
-			Constant.PlaySound (25);
+			Constant.PlaySound (Constant.SOUND_ERROR);
 		}
 	}
 
@@ -199,7 +199,7 @@ public class ChooseWeapons : MonoBehaviour {
 			return;
 		}
 
-		Constant.PlaySound (8, 1f);
+		Constant.PlaySound (Constant.SOUND_DROP, 1f);
 		slotsUI [slotNumber].transform.Find("Image").gameObject.GetComponent<Image> ().sprite = null;
 		slotsOccupied [slotNumber] = -1;
 		_HandleNavTurretButtons ();
@@ -222,7 +222,7 @@ public class ChooseWeapons : MonoBehaviour {
 			Constant.UnlockSlot ();
 			Utility.LoadScene ("ChooseWeapons");
 		} else {
-			Constant.PlaySound (25);
+			Constant.PlaySound (Constant.SOUND_ERROR);
 		}
 	}
 		
@@ -232,7 +232,7 @@ public class ChooseWeapons : MonoBehaviour {
 			return;
 		}
 		Constant.SaveSelectedTurrets (slotsOccupied);
-		Constant.PlaySound(1, 1f);
+		Constant.PlaySound(Constant.SOUND_BUTTON, 1f);
 		Utility.LoadScene ("RunLevel");
 	}
 
@@ -252,7 +252,7 @@ public class ChooseWeapons : MonoBehaviour {
 		NewPopup.SetFeaturedImage(Constant.GetSprite(selectedTurret.stats.spritePath));
 
 		// Fire off popup
-		Constant.PlaySound (107, 1f);
+		Constant.PlaySound (Constant.SOUND_BLESSING, 1f);
 		Utility.ShowPopup(NewPopup);
 
 		Parameter[] LoadEventParameters = {
@@ -320,7 +320,7 @@ public class ChooseWeapons : MonoBehaviour {
 		}
 
 		if (playSound) {
-			Constant.PlaySound(4, 1f);
+			Constant.PlaySound(Constant.SOUND_THUD_1, 1f);
 		}
 
 		slotsOccupied [slotNumber] = turretCode;

@@ -76,7 +76,7 @@ public class GameOver : MonoBehaviour {
     private void _Win() {
         _PlaceAlreadyEarnedStars();
         coinsEarned = GameObject.Find("CoinsEarnedText").GetComponent<Text>();
-        Constant.PlaySound(110);
+        Constant.PlaySound(Constant.SOUND_VICTORIOUS);
         moneyEarned = _GetMoneyEarned();
         Constant.AddMoney(moneyEarned);
         Constant.GetProgress().AddLevel(result.worldNumber, result.levelNumber, _GetStarsEarned());
@@ -91,7 +91,7 @@ public class GameOver : MonoBehaviour {
     }
 
     private void _Lose() {
-        Constant.PlaySound(111);
+        Constant.PlaySound(Constant.SOUND_LOSE_GAME);
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ public class GameOver : MonoBehaviour {
         coinsAnimationComplete = false;
         float addRate = 20;
         float lastCoinSound = 0.0f;
-        float coinSoundLength = Constant.GetAudioClip(Constant.sounds[40]).length;
+        float coinSoundLength = Constant.GetAudioClip(Constant.sounds[Constant.SOUND_COIN_1]).length;
 
         // Counts up in steps of 20, clamped at the target, and plays the coin sound no more often
         // than the clip length.
@@ -151,7 +151,7 @@ public class GameOver : MonoBehaviour {
             lastCoinSound -= Constant.GetTime().Passed();
 
             if (lastCoinSound < 0) {
-                Constant.PlaySound(40);
+                Constant.PlaySound(Constant.SOUND_COIN_1);
                 lastCoinSound = coinSoundLength;
             }
 
@@ -170,7 +170,7 @@ public class GameOver : MonoBehaviour {
         // Animates only new stars, starting after the ones already placed; each waits for its coin
         // count to finish before the next.
         for (int i = pastStars; i < startsEarned; i++) {
-            Constant.PlaySound(3);
+            Constant.PlaySound(Constant.SOUND_STAR);
             GameObject star = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/Star"));
             GameObject target = GameObject.Find("StarPositions").transform.Find("Star_" + (i+1)).gameObject;
             star.transform.SetParent(target.transform, false);
@@ -184,7 +184,7 @@ public class GameOver : MonoBehaviour {
                 yield return new WaitForSecondsRealtime(0.03f);
             }
 
-            Constant.PlaySound(4);
+            Constant.PlaySound(Constant.SOUND_THUD_1);
             coinsAnimationComplete = false;
             StartCoroutine(AnimateCoins(coinsAnimated, (coinsAnimated + coinsPerStar)));
 
@@ -198,7 +198,7 @@ public class GameOver : MonoBehaviour {
             yield return new WaitForSecondsRealtime(0.3f);
         }
 
-        Constant.PlaySound(41);
+        Constant.PlaySound(Constant.SOUND_YAY);
     }
 
     public void __NextLevel() {
@@ -216,8 +216,8 @@ public class GameOver : MonoBehaviour {
     }
 
     public void __LoadScene(string sceneName) {
-        Constant.StopSound(111);
-        Constant.StopSound(110);
+        Constant.StopSound(Constant.SOUND_LOSE_GAME);
+        Constant.StopSound(Constant.SOUND_VICTORIOUS);
 
         Constant.GetCanvasController().LoadScene(sceneName);
     }

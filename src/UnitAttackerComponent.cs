@@ -76,7 +76,7 @@ public class UnitAttackerComponent: UnitComponent {
             yield return 0;
         }
         movementComponent.Pause(true);
-        Constant.PlaySound(100);
+        Constant.PlaySound(Constant.SOUND_ROAR);
         _ApplyStun(turretsToStun);
 
         GameObject effect = SimplePool.Spawn(onSkillEffect, Vector3.zero, transform.rotation);
