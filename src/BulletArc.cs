@@ -45,7 +45,7 @@ public class BulletArc : BulletExplode
     public void OnTriggerEnter(Collider collider)
     {
         // Touching either an enemy or a ground tile ends the shot.
-        if (collider.gameObject.tag == "Enemy" || collider.gameObject.tag == "Tile")
+        if (collider.gameObject.tag == Constant.ENEMY_TAG || collider.gameObject.tag == Constant.TILE_TAG)
         {
             this._Explode();
         }

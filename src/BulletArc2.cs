@@ -63,7 +63,7 @@ public class BulletArc2 : BulletExplode
 
     public void OnTriggerEnter(Collider collider)
     {
-        if (collider.gameObject.tag == "Enemy" || collider.gameObject.tag == "Tile")
+        if (collider.gameObject.tag == Constant.ENEMY_TAG || collider.gameObject.tag == Constant.TILE_TAG)
         {
             this._Explode();
         }

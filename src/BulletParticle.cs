@@ -45,7 +45,7 @@ public class BulletParticle : Bullet {
 	}
 
 	public void OnTriggerStay(Collider collider) {
-		if (collider.gameObject.tag != "Enemy") {
+		if (collider.gameObject.tag != Constant.ENEMY_TAG) {
 			return;
 		}
 

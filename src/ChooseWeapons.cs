@@ -262,7 +262,7 @@ public class ChooseWeapons : MonoBehaviour {
 			new Parameter("Money", Convert.ToString(Constant.money))
 		};
 
-		FirebaseAnalytics.LogEvent ("event_unlock_turret", LoadEventParameters);
+		FirebaseAnalytics.LogEvent (Constant.EVENT_UNLOCK_TURRET, LoadEventParameters);
 
 		_SelectTurret (selectedTurret.GetCode (), _GetDefaultLevel (selectedTurret.GetCode ()));
 

@@ -87,7 +87,7 @@ public class InfoPanel : MonoBehaviour {
     }
 
     private GameObject _GetSampleUnitOfType(int waveNumber, int unitCode) {
-        GameObject[] units = (GameObject[])GameObject.FindGameObjectsWithTag("Enemy");
+        GameObject[] units = GameObject.FindGameObjectsWithTag(Constant.ENEMY_TAG);
 
         foreach (GameObject unit in units) {
             UnitComponent unitComponent = unit.GetComponent<UnitComponent>();

@@ -176,7 +176,7 @@ public class UnitComponent: MonoBehaviour {
         // One shared effect is shown while any caster is active. It is removed when the last one
         // ends.
         if (healSpells.Count > 0 && healEffect == null) {
-            healEffect = SimplePool.Spawn((GameObject) Constant.GetObject("Prefabs/Units/Addons/HealEffect"), Vector3.zero, transform.rotation);
+            healEffect = SimplePool.Spawn(Constant.GetObject(Constant.HEAL_EFFECT_PATH), Vector3.zero, transform.rotation);
             healEffect.transform.SetParent(transform, false);
             Vector3 healPos = healEffect.transform.localPosition;
             healPos.y = 1.3f;

@@ -29,7 +29,7 @@ public class UnitHealthComponent : MonoBehaviour
         var components = GetComponentsInChildren<Renderer>();
         foreach (var component in components)
         {
-            if (component.gameObject.tag == "Prop") continue;
+            if (component.gameObject.tag == Constant.PROP_TAG) continue;
             return component;
         }
         // Null when there are no child renderers or every one is tagged Prop.
