@@ -29,7 +29,7 @@ public class FlyingUnitComponent : UnitComponent {
 
     private IEnumerator AnimateFlyerDeath() {
         // Lowers the unit 0.05 per step until its height is at most 0.5.
-        while (transform.position.y > 0.5f) {
+        while (transform.position.y > Constant.GROUND_HEIGHT) {
             transform.position = new Vector3(transform.position.x, transform.position.y - 0.05f, transform.position.z);
             yield return new WaitForSeconds(0.001f);
         }

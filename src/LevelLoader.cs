@@ -222,7 +222,7 @@ public class LevelLoader : MonoBehaviour {
 	public Vector3 GetRandomPositionNearPortal(int unitCode, GameObject portal) {
 		Vector3 position = portal.transform.position;
 		// Flying units start at height 2, ground units at 0.5, directly over the portal.
-		position.y = Constant.UNIT_PROPERTIES [unitCode].flying ? 2f : 0.5f;
+		position.y = Constant.UNIT_PROPERTIES [unitCode].flying ? Constant.FLY_HEIGHT : Constant.GROUND_HEIGHT;
 		return position;
 	}
 

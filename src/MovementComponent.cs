@@ -27,7 +27,7 @@ public class MovementComponent : MonoBehaviour {
         moveSpeed = Constant.UNIT_PROPERTIES[unit.GetUnitCode()].speed;
         flyer = Constant.UNIT_PROPERTIES[unit.GetUnitCode()].flying;
         // Flyers move at height 2 and ground units at 0.5.
-        movementHeight = flyer ? 2 : 0.5f;
+        movementHeight = flyer ? Constant.FLY_HEIGHT : Constant.GROUND_HEIGHT;
     }
 
     public void Start() {

@@ -135,7 +135,7 @@ public class PlayersProgress {
 
 	// how many stars does the player need to unlock the next world?
 	public int GetRequiredStarsAmount(int worldNumber){
-		return (int)System.Math.Floor(0.8f * this.GetTotalWorldsStars (worldNumber)); // 80% of all stars are required to unlock next world
+		return (int)System.Math.Floor(Constant.REQUIRED_STARS_PERCENTAGE * this.GetTotalWorldsStars (worldNumber)); // 80% of all stars are required to unlock next world
 	}
 
 	public void AddLevel(int worldNumber, int levelNumber, int starsEarned){
@@ -216,7 +216,7 @@ public class PlayersProgress {
 	public Dictionary<int, int> GetCachedSelectedTurrets() {
 		// An empty selection counts as unset and gets the default mapping.
 		if(this.cachedSelectedTurrets == null || this.cachedSelectedTurrets.Count < 1) { // if this hasn't been set yet or the array is empty
-			this.cachedSelectedTurrets = new Dictionary<int, int> () { { 1, 0 }, { 2, 8 }, { 3, 7 }, { 4, 9 }, { 5, 6 } };
+			this.cachedSelectedTurrets = new Dictionary<int, int> () { { 1, Constant.TURRET_BASIC }, { 2, Constant.TURRET_MORTAR }, { 3, Constant.TURRET_DAMAGE_BOOST }, { 4, Constant.TURRET_GATLING }, { 5, Constant.TURRET_ICE } };
 		}
 		return this.cachedSelectedTurrets;
 	}

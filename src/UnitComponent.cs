@@ -242,7 +242,7 @@ public class UnitComponent: MonoBehaviour {
         SetAlive(false);
         // Drops 0.05 per step until y is at or below 0.5, then movement recomputes its
         // destination.
-        while(transform.position.y > 0.5f) {
+        while(transform.position.y > Constant.GROUND_HEIGHT) {
             Vector3 pos = transform.position;
             pos.y = pos.y - 0.05f;
             transform.position = pos;
