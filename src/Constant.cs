@@ -41,21 +41,6 @@ public class Constant {
 	public const int UNIT_GOBLIN = 9;
 
 	/// <summary>
-	/// The unit names ReGenerateAllWaves unlocks, by how the unit table ranks them (points, then
-	/// health): the standard soldier and the goblin first, the Rino stuns, the golem ranks highest.
-	/// </summary>
-	public const int BALL_NORMAl_UNIT = UNIT_SOLDIER;
-	public const int MARSHAL_CODE = UNIT_GOBLIN;
-	public const int STUNNER_CODE = UNIT_RINO;
-	public const int LOW_SLIMY_UNIT = UNIT_ALIEN;
-	public const int MED_NORMAL_UNIT = UNIT_MONSTER;
-	public const int GEN_UNIT_MED = UNIT_DEVIL;
-	public const int BOSS_ONE = UNIT_ZOMBIE;
-	public const int GEN_UNIT_MED_SPEED = UNIT_HEALER;
-	public const int GEN_UNIT_MED_SPEED_SHIELD = UNIT_TRANSPORTER;
-	public const int GEN_UNIT_MOST = UNIT_GOLEM;
-
-	/// <summary>
 	/// Each table below is filled by collection initializers that call Add. A duplicate key throws
 	/// while the class is initialised, which surfaces as TypeInitializationException on the first
 	/// use of any Constant member. Each entry's unitCode repeats its key.

@@ -9,35 +9,35 @@ public class ReGenerateAllWaves
     public ReGenerateAllWaves()
     {
         unlockUnits.Add(1, new Dictionary<int,List<int>> {
-            { 1, new List<int>{(int)Constant.BALL_NORMAl_UNIT,Constant.MARSHAL_CODE}},
-            { 2, new List<int>{Constant.STUNNER_CODE}},
-            { 4, new List<int>{Constant.LOW_SLIMY_UNIT}},
-            { 7, new List<int>{Constant.MED_NORMAL_UNIT}}
+            { 1, new List<int>{Constant.UNIT_SOLDIER,Constant.UNIT_GOBLIN}},
+            { 2, new List<int>{Constant.UNIT_RINO}},
+            { 4, new List<int>{Constant.UNIT_ALIEN}},
+            { 7, new List<int>{Constant.UNIT_MONSTER}}
         });
         unlockUnits.Add(2, new Dictionary<int,List<int>>{
-            { 1, new List<int>{Constant.GEN_UNIT_MED}},
-            { 6, new List<int>{Constant.BOSS_ONE}}
+            { 1, new List<int>{Constant.UNIT_DEVIL}},
+            { 6, new List<int>{Constant.UNIT_ZOMBIE}}
         });
         unlockUnits.Add(3, new Dictionary<int,List<int>>{
-            { 1, new List<int>{Constant.GEN_UNIT_MED_SPEED}},
-            { 3, new List<int>{Constant.GEN_UNIT_MED_SPEED_SHIELD}},
-            { 4, new List<int>{Constant.GEN_UNIT_MOST}}
+            { 1, new List<int>{Constant.UNIT_HEALER}},
+            { 3, new List<int>{Constant.UNIT_TRANSPORTER}},
+            { 4, new List<int>{Constant.UNIT_GOLEM}}
         });
-        currentSAD = this.levelOneSAD;
-        currentSADIA = this.levelOneSADIA;
-        currentBR = this.levelOneBR;
+        currentStartAllowedDifficulty = this.levelOneStartAllowedDifficulty;
+        currentIncreaseDifficultyAmount = this.levelOneIncreaseDifficultyAmount;
+        currentBuffRate = this.levelOneBuffRate;
     }
     private Dictionary<int, Dictionary<int,List<int>>> unlockUnits = new Dictionary<int,Dictionary<int,List<int>>>();
-    private float levelOneSAD = 4.6f;
-    private float levelOneSADIA = 1.05f;
-    private float levelOneBR = .25f;
-    private float eachLevelSADR = .02f;
-    private float eachLevelSADIAR = .002f;
-    private float eachLevelBRR = .025f;
+    private float levelOneStartAllowedDifficulty = 4.6f;
+    private float levelOneIncreaseDifficultyAmount = 1.05f;
+    private float levelOneBuffRate = .25f;
+    private float eachLevelStartAllowedDifficultyGrowth = .02f;
+    private float eachLevelIncreaseDifficultyAmountGrowth = .002f;
+    private float eachLevelBuffRateGrowth = .025f;
 
-    private float currentSAD;
-    private float currentSADIA;
-    private float currentBR;
+    private float currentStartAllowedDifficulty;
+    private float currentIncreaseDifficultyAmount;
+    private float currentBuffRate;
 
     private ArrayList currentAllowedUnits = new ArrayList();
 
@@ -61,19 +61,19 @@ public class ReGenerateAllWaves
     }
     private void SetWaveGeneratorSettings(GenerateWaves waveGenerator, MapFile mapFile)
     {
-        waveGenerator.waveIncreaseDifficultyAmount = currentSADIA;
-        waveGenerator.waveStartAllowedDifficulty = currentSAD;
-        waveGenerator.buffRate = currentBR;
+        waveGenerator.waveIncreaseDifficultyAmount = currentIncreaseDifficultyAmount;
+        waveGenerator.waveStartAllowedDifficulty = currentStartAllowedDifficulty;
+        waveGenerator.buffRate = currentBuffRate;
         waveGenerator.SetAvalibleUnits(currentAllowedUnits);
         WaveGenerationSettings settings = mapFile.GetWaveGenerationSettings();
-        settings.waveIncreaseDifficultyAmount = currentSADIA;
-        settings.waveStartAllowedDifficulty = currentSAD;
-        settings.buffRate = currentBR;
-        settings.unitTypesAllowed = Enumerable.ToList(Enumerable.Cast<int>(currentAllowedUnits));
+        settings.waveIncreaseDifficultyAmount = currentIncreaseDifficultyAmount;
+        settings.waveStartAllowedDifficulty = currentStartAllowedDifficulty;
+        settings.buffRate = currentBuffRate;
+        settings.unitTypesAllowed = currentAllowedUnits.Cast<int>().ToList();
         mapFile.SetWaveGenerationSettings(settings);
-        currentSADIA += (levelOneSADIA * eachLevelSADIAR);
-        currentSAD += (levelOneSAD * eachLevelSADR);
-        currentBR += (levelOneBR * eachLevelBRR);
+        currentIncreaseDifficultyAmount += (levelOneIncreaseDifficultyAmount * eachLevelIncreaseDifficultyAmountGrowth);
+        currentStartAllowedDifficulty += (levelOneStartAllowedDifficulty * eachLevelStartAllowedDifficultyGrowth);
+        currentBuffRate += (levelOneBuffRate * eachLevelBuffRateGrowth);
     }
     private void AddInAllowedUnits(int world,int level)
     {

@@ -128,9 +128,9 @@ public class WaveToolTests : GameTest
     [Fact]
     public void RegeneratingAllWavesFollowsTheUnlockTable()
     {
-        int[] world1 = { Constant.BALL_NORMAl_UNIT, Constant.MARSHAL_CODE };
-        int[] world1Level2 = world1.Append(Constant.STUNNER_CODE).ToArray();
-        int[] world2 = world1Level2.Append(Constant.GEN_UNIT_MED).ToArray();
+        int[] world1 = { Constant.UNIT_SOLDIER, Constant.UNIT_GOBLIN };
+        int[] world1Level2 = world1.Append(Constant.UNIT_RINO).ToArray();
+        int[] world2 = world1Level2.Append(Constant.UNIT_DEVIL).ToArray();
         int[][] expected = { world1, world1Level2, world1Level2, world2, world2, world2 };
         string assets = UseAssetsCopy();
         string shipped = Path.Combine(assets, "Resources", "Levels", "1", "1.bytes");
