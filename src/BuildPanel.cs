@@ -9,6 +9,6 @@ public class BuildPanel : StandardPanel {
   public const float ICON_PADDING = 5;
 
   // Use this for initialization
-  public new void Start() {
+  public void Start() {
   }
 }

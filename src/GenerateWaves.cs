@@ -82,7 +82,7 @@ public class GenerateWaves
         // Get the remaining difficulty level
         float difficultyLeft = this.waveCurretAllowedDifficulty - currentDifficulty;
         // Total alowed units of this type get converted to ints
-        float unitCountAllowed = (float)difficultyLeft/unitPoints;
+        float unitCountAllowed = difficultyLeft/unitPoints;
         // If under 1 dont add any of this unit to the wave
         if(unitCountAllowed < 1f)
         {

@@ -106,7 +106,7 @@ public class ObjectiveSelectBlock : Objective {
   override public void Indicate() {
     base.Indicate();
     Vector3 center = block.center;
-    arrow = SimplePool.Spawn((GameObject)Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
+    arrow = SimplePool.Spawn(Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
     TutorialArrow arrowScript = arrow.GetComponent<TutorialArrow>();
     arrowScript.locationType = TutorialArrow.LocationType.WorldSpace;
     arrowScript.Activate(center);
@@ -136,7 +136,7 @@ public class ObjectiveSelectButton : Objective {
     base.Indicate();
     // Added on each Indicate and removed on completion.
     button.onClick.AddListener(this.ButtonClicked);
-    arrow = SimplePool.Spawn((GameObject)Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
+    arrow = SimplePool.Spawn(Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
     TutorialArrow arrowScript = arrow.GetComponent<TutorialArrow>();
     arrowScript.locationType = TutorialArrow.LocationType.ScreenSpace;
     arrowScript.Activate(button.transform.position);
@@ -171,7 +171,7 @@ public class ObjectiveSelectTurret : Objective {
     // The turret is resolved when the step is shown, so it must already exist or Activate throws
     // on null.
     this.turret = GetTurretAtBlock(this.block);
-    arrow = SimplePool.Spawn((GameObject)Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
+    arrow = SimplePool.Spawn(Constant.GetObject("Prefabs/UI/Tutorial/Arrow"), Vector3.zero, Quaternion.identity);
     TutorialArrow arrowScript = arrow.GetComponent<TutorialArrow>();
     arrowScript.locationType = TutorialArrow.LocationType.WorldSpace;
     arrowScript.Activate(this.turret.transform.position);

@@ -135,8 +135,7 @@ public class TurretEffect : TurretComponent {
 	}
 
 	private void _HandleSpeedEffect(Collider collider, bool enter) {
-		// The repeated lookup via GetComponent<Collider> resolves to the same object as collider.
-		var movement = collider.gameObject.GetComponent<Collider>().gameObject.GetComponent<MovementComponent>();
+		var movement = collider.gameObject.GetComponent<MovementComponent>();
 		if (movement == null) {
 			return;
 		}
@@ -144,7 +143,7 @@ public class TurretEffect : TurretComponent {
 	}
 
 	private void _HandleDamageBooster(Collider collider, bool enter) {
-		var turretShooting = collider.gameObject.GetComponent<Collider>().gameObject.GetComponent<TurretShooting>();
+		var turretShooting = collider.gameObject.GetComponent<TurretShooting>();
 		if (turretShooting == null) {
 			return;
 		}
@@ -154,7 +153,7 @@ public class TurretEffect : TurretComponent {
 		}
 	}
 	private void _HandleRangeBooster(Collider collider, bool enter) {
-		var turretShooting = collider.gameObject.GetComponent<Collider>().gameObject.GetComponent<TurretShooting>();
+		var turretShooting = collider.gameObject.GetComponent<TurretShooting>();
 		if (turretShooting == null) {
 			return;
 		}
