@@ -306,8 +306,6 @@ public class BuildingComponent : MonoBehaviour {
     }
 
     private void _BuildTurretOptions() {
-        int count = 0;
-
         // Get value-ordered turrets, then from the unlocked we filter the list down so we can use it for the panel UI
         var sortedTurrets = from entry in Constant.TURRET_PROPERTIES orderby entry.Value.cost ascending select entry;
         // Only turrets in the player's chosen loadout get a button; they are listed cheapest
@@ -356,8 +354,6 @@ public class BuildingComponent : MonoBehaviour {
 
             Button button = turretBuildBtn.GetComponent<Button>();
             button.onClick.AddListener(() => Build(kvp.Key));
-
-            count++;
         }
     }
 

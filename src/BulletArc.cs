@@ -54,13 +54,11 @@ public class BulletArc : BulletExplode
     //Step one : Projecting the gravity vector onto the horizontal plane
     public static Vector3 GetHorizontalVector(Vector3 AtoB, Vector3 gravityBase)
     {
-        Vector3 horizontal;
         Vector3 X = Vector3.Cross(AtoB, gravityBase);
         X = Vector3.Cross(gravityBase, X);
         // X is AtoB with its gravity component removed, so projecting onto it keeps only the
         // horizontal part.
-        horizontal = Vector3.Project(AtoB, X);
-        return horizontal;
+        return Vector3.Project(AtoB, X);
     }
 
     //Step one bis : Projecting the D vector onto the vertical plane 

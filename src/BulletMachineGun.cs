@@ -12,10 +12,9 @@ public class BulletMachineGun : Bullet
         Vector3 targetPosition = this.GetTargetPosition();
         this.transform.position = Vector3.MoveTowards(this.transform.position, targetPosition, distThisFrame);
 
-        float dist = this.GetTurret().GetBulletSpeed() * Time.deltaTime;
         // The shot hits once it is within one frame's travel of the last known position, then
         // returns to the pool.
-        if ((this.GetTargetPosition() - this.transform.position).magnitude <= dist)
+        if ((this.GetTargetPosition() - this.transform.position).magnitude <= distThisFrame)
         {
             this.Damage();
             SimplePool.Despawn(this.gameObject);

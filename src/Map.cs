@@ -150,7 +150,7 @@ public class Map : MonoBehaviour {
 
 		var pathManager = Constant.GetPathManager();
 		if (pathManager != null)
-			Constant.GetPathManager().SetStartingPoints(gatewayStartingPoints);
+			pathManager.SetStartingPoints(gatewayStartingPoints);
 
 		// The map rect, blocks and neighbours depend on tiles and occupancy, so they are computed
 		// only after all obstacles are placed.
