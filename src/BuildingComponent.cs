@@ -421,7 +421,7 @@ public class BuildingComponent : MonoBehaviour {
             tile.Occupy(gameObject);
         }
 
-        turret.SetTilesOccupied(selectedBlock);
+        turret.SetOccupiedBlock(selectedBlock);
         Constant.GetMap().RemoveBlock(selectedBlock);
         selectedTurret = turret;
         Constant.GetPathManager().ActivatePendingPath();
@@ -451,7 +451,7 @@ public class BuildingComponent : MonoBehaviour {
         List<Tile> tilesOccupied = turret.getTilesOccupied();
         // The block is restored and tiles released before the path is rebuilt; the cache is
         // cleared so the freed tiles count as open.
-        Constant.GetMap().RestoreBlock(turret.GetTilesOccupied());
+        Constant.GetMap().RestoreBlock(turret.GetOccupiedBlock());
 
         foreach (Tile tile in tilesOccupied) {
             tile.Release();
@@ -621,7 +621,7 @@ public class BuildingComponent : MonoBehaviour {
                 tile.Occupy(gameObject);
             }
 
-            turret.SetTilesOccupied(block);
+            turret.SetOccupiedBlock(block);
             Constant.GetMap().RemoveBlock(block);
 
             // Upgrade(false) is repeated until the saved level is reached, so each step must raise

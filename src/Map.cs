@@ -95,7 +95,7 @@ public class Map : MonoBehaviour {
 		gatewayEndingPoints = new List<GameObject>();
 
 		// Game objects with no matching obstacle type are collected here and not instantiated.
-		List<KeyValuePair<string, ObjectState>> Notused = new List<KeyValuePair<string, ObjectState>>();
+		List<KeyValuePair<string, ObjectState>> unusedObjects = new List<KeyValuePair<string, ObjectState>>();
 
 		foreach (var go in mapFile.GetGameObjectsList())
 		{
@@ -109,7 +109,7 @@ public class Map : MonoBehaviour {
 			if (!Constant.OBSTACLE_TYPES.ContainsKey(name))
 			{
 				Debug.Log("Cant find matching obstace for: " + name);
-				Notused.Add(go);
+				unusedObjects.Add(go);
 				continue;
 			}
 
@@ -600,7 +600,7 @@ public class Map : MonoBehaviour {
 		return tiles;
 	}
 
-	public void SetTileOutOfBounds(Vector3 position, bool inBounds)
+	public void SetTileInBounds(Vector3 position, bool inBounds)
     {
 		int posX = (int)System.Math.Round(position.x / tileSizeX, 0);
 		int posZ = (int)System.Math.Round(position.z / tileSizeZ, 0);

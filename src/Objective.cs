@@ -30,7 +30,7 @@ public abstract class Objective {
   /// </summary>
   protected TurretComponent GetTurretAtBlock(Block block) {
     foreach (var turret in Constant.GetBuildingComponent().allTurrets) {
-      if (turret.GetTilesOccupied() == block) {
+      if (turret.GetOccupiedBlock() == block) {
         return turret;
       }
     }

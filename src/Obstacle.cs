@@ -56,7 +56,7 @@ public class Obstacle : MonoBehaviour
         }
     }
 
-    public Block GetTilesOccupied()
+    public Block GetOccupiedBlock()
     {
         return occupiedBlock;
     }
@@ -64,7 +64,7 @@ public class Obstacle : MonoBehaviour
     /// <summary>
     /// Takes the tile list from the block, so the block and this obstacle share one list.
     /// </summary>
-    public void SetTilesOccupied(Block block)
+    public void SetOccupiedBlock(Block block)
     {
         this.occupiedBlock = block;
         this.tilesOccupied = block.tiles;

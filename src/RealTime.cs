@@ -1,19 +1,19 @@
 using UnityEngine;
 
 public class RealTime : MonoBehaviour {
-	private float lastDeltaTime;
+	private float lastRealtime;
 	private float timePassed;
 	// Use this for initialization
 	public void Start () {
-		this.lastDeltaTime = Time.realtimeSinceStartup;
+		this.lastRealtime = Time.realtimeSinceStartup;
 	}
 	
 	// Update is called once per frame
 	public void Update () {
 		// realtimeSinceStartup ignores Time.timeScale, so Passed gives frame time even while
 		// paused.
-		this.timePassed = Time.realtimeSinceStartup - this.lastDeltaTime;
-		this.lastDeltaTime = Time.realtimeSinceStartup;
+		this.timePassed = Time.realtimeSinceStartup - this.lastRealtime;
+		this.lastRealtime = Time.realtimeSinceStartup;
 	}
 
 	public float Passed() {

@@ -53,15 +53,14 @@ public class WaveTool : MonoBehaviour {
   /// </summary>
   void _GenerateUnitToggles() {
     foreach (KeyValuePair<int, Unit> entry in Constant.UNIT_PROPERTIES) {
-      int key = entry.Key;
-      Unit value = entry.Value;
+      Unit unit = entry.Value;
 
-      GameObject wtu = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/WaveTool/UnitToggle"));
-      wtu.transform.Find("Image").gameObject.GetComponent<Image>().sprite = Constant.GetSprite(value.spritePath);
-      wtu.transform.Find("Toggle").Find("Label").gameObject.GetComponent<Text>().text = value.name;
-      wtu.transform.SetParent(unitToggles.transform, false);
-      wtu.transform.localScale = new Vector3(1, 1, 1);
-      unitToToggles.Add(value.unitCode, wtu.transform.Find("Toggle").gameObject.GetComponent<Toggle>());
+      GameObject unitToggleItem = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/WaveTool/UnitToggle"));
+      unitToggleItem.transform.Find("Image").gameObject.GetComponent<Image>().sprite = Constant.GetSprite(unit.spritePath);
+      unitToggleItem.transform.Find("Toggle").Find("Label").gameObject.GetComponent<Text>().text = unit.name;
+      unitToggleItem.transform.SetParent(unitToggles.transform, false);
+      unitToggleItem.transform.localScale = new Vector3(1, 1, 1);
+      unitToToggles.Add(unit.unitCode, unitToggleItem.transform.Find("Toggle").gameObject.GetComponent<Toggle>());
     }
   }
 

@@ -57,7 +57,7 @@ public class MapTests : GameTest
     {
         Map map = Load(6, 4, 5);
         Tile edge = map.GetTileAtLocalPosition(0, 1);
-        map.SetTileOutOfBounds(edge.GetWorldPosition(), false);
+        map.SetTileInBounds(edge.GetWorldPosition(), false);
         map.MoveEverything(1, 0);
         Assert.Same(edge, map.GetTileAtLocalPosition(1, 1));
         Assert.Equal(Map.tileSizeX, edge.GetWorldPositionX());
