@@ -1157,24 +1157,20 @@ public class Constant {
 		return mainCamera;
 	}
 
-	/// <summary>
-	/// The local canvas hides the static world-space canvas field, so this lookup never fills
-	/// GetWorldSpaceCanvas's cache.
-	/// </summary>
 	public static CanvasController GetCanvasController() {
 		if(canvasController != null) return canvasController;
-		GameObject canvas = GameObject.Find("Canvas");
-		if(canvas == null) return null;
-		canvasController = canvas.GetComponent<CanvasController>();
+		GameObject canvasObj = GameObject.Find("Canvas");
+		if(canvasObj == null) return null;
+		canvasController = canvasObj.GetComponent<CanvasController>();
 		return canvasController;
 	}
 
 	public static LevelLoader GetLevelLoader() {
 		if (levelLoader != null) return levelLoader;
 		// "GameManager" also carries BuildingComponent and GameManager, found by the same name.
-		GameObject gameManager = GameObject.Find("GameManager");
-		if (gameManager == null) return null;
-		levelLoader = gameManager.GetComponent<LevelLoader>();
+		GameObject gameManagerObj = GameObject.Find("GameManager");
+		if (gameManagerObj == null) return null;
+		levelLoader = gameManagerObj.GetComponent<LevelLoader>();
 		return levelLoader;
 	}
 
@@ -1212,9 +1208,9 @@ public class Constant {
 
 	public static BuildingComponent GetBuildingComponent() {
 		if(buildingComponent != null) return buildingComponent;
-		GameObject gameManager = GameObject.Find("GameManager");
-		if(gameManager == null) return null;
-		buildingComponent = gameManager.GetComponent<BuildingComponent>();
+		GameObject gameManagerObj = GameObject.Find("GameManager");
+		if(gameManagerObj == null) return null;
+		buildingComponent = gameManagerObj.GetComponent<BuildingComponent>();
 		return buildingComponent;
 	}
 
@@ -1228,9 +1224,9 @@ public class Constant {
 
 	public static GameManager GetGameManager() {
 		if(gameManager != null) return gameManager;
-		GameObject cur = GameObject.Find("GameManager");
-		if(cur == null) return null;
-		gameManager = cur.GetComponent<GameManager>();
+		GameObject gameManagerObj = GameObject.Find("GameManager");
+		if(gameManagerObj == null) return null;
+		gameManager = gameManagerObj.GetComponent<GameManager>();
 		return gameManager;
 	}
 
@@ -1368,14 +1364,14 @@ public class Constant {
 	/// gaps from 1, or GetWorld throws for the missing key.
 	/// </summary>
 	public static float GetCoinsPerStar(Level level) {
-		int num = 0;
+		int levelsInEarlierWorlds = 0;
 		if(level.worldNumber > 1) {
 			for(int i = 1; i < level.worldNumber; i++) {
-				num += GetWorld(i).GetLevels().Count;
+				levelsInEarlierWorlds += GetWorld(i).GetLevels().Count;
 			}
 		}
-		int number = level.number + num;
-		return RoundFloat((((number * COINS_INCREASE_AMOUNT) * BASE_COINS_PER_STAR) + BASE_COINS_PER_STAR));
+		int position = level.number + levelsInEarlierWorlds;
+		return RoundFloat((((position * COINS_INCREASE_AMOUNT) * BASE_COINS_PER_STAR) + BASE_COINS_PER_STAR));
 	}
 
 	/// <summary>
@@ -1649,20 +1645,18 @@ public class Constant {
 		System.Xml.XmlNodeList list = xmlDoc.GetElementsByTagName("World");
 		Dictionary<int, World> worlds = new Dictionary<int, World>();
 		foreach (System.Xml.XmlElement node in list) {
-			// This local list hides the static levels field, so nothing here touches the loaded
-			// world table.
-			List<Level> levels = new List<Level>();
-			System.Xml.XmlNodeList levelsNode = node ["Levels"].ChildNodes;
+			List<Level> worldLevels = new List<Level>();
+			System.Xml.XmlNodeList levelNodes = node ["Levels"].ChildNodes;
 			// Every child of Levels is cast to XmlElement, so a comment or processing instruction
 			// inside Levels throws InvalidCastException. Whitespace is dropped by LoadXml while
 			// PreserveWhitespace is false.
-			foreach(System.Xml.XmlElement level in levelsNode) {
-				levels.Add(new Level(int.Parse(level["Number"].InnerText), int.Parse(node["Number"].InnerText)));
+			foreach(System.Xml.XmlElement levelNode in levelNodes) {
+				worldLevels.Add(new Level(int.Parse(levelNode["Number"].InnerText), int.Parse(node["Number"].InnerText)));
 			}
 			// A repeated world Number throws ArgumentException from Add and aborts the whole load.
 			worlds.Add(
 				int.Parse(node["Number"].InnerText),
-				new World(int.Parse(node["Number"].InnerText), node["Name"].InnerText, levels, node["Map"] != null ? node["Map"].InnerText : null)
+				new World(int.Parse(node["Number"].InnerText), node["Name"].InnerText, worldLevels, node["Map"] != null ? node["Map"].InnerText : null)
 			);
 		}
 		return worlds;
