@@ -54,8 +54,8 @@ public class BulletArc2 : BulletExplode
     private Vector3 CalculateBezierPoint(float t, Vector3 startPosition, Vector3 endPosition, Vector3 controlPoint)
     {
         float u = 1 - t;
-        float tt = u * u;
-        Vector3 p = tt * startPosition;
+        float uu = u * u;
+        Vector3 p = uu * startPosition;
         p += 2 * u * t * controlPoint;
         p += t * t * endPosition;
         return p;

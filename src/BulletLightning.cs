@@ -99,14 +99,14 @@ public class BulletLightning : Bullet
 
             alreadyUsedCreeps.Add(currentUnit.GetInstanceID());
 
-            Vector3 creepPost = lastUnit.transform.position;
-            Vector3 otherCreep = currentUnit.transform.position;
+            Vector3 lastUnitPosition = lastUnit.transform.position;
+            Vector3 currentUnitPosition = currentUnit.transform.position;
 
             // Arc endpoints are drawn at a fixed height of 1.
-            creepPost.y = 1;
-            otherCreep.y = 1;
+            lastUnitPosition.y = 1;
+            currentUnitPosition.y = 1;
 
-            this._CalculatePoints(creepPost, otherCreep);
+            this._CalculatePoints(lastUnitPosition, currentUnitPosition);
 
             currentZap = currentZap + 1;
 

@@ -12,7 +12,7 @@ public class MovementComponent : MonoBehaviour {
     private HashSet<TurretEffect> speedEffects;
     private bool hasTarget = false;
     private PathFind pathFind;
-    private Rigidbody controller;
+    private Rigidbody rigidbodyComponent;
     private float movementHeight;
     private UnitComponent unit;
     private UnitAnimationManager anim;
@@ -31,7 +31,7 @@ public class MovementComponent : MonoBehaviour {
     }
 
     public void Start() {
-        controller = GetComponent<Rigidbody>();
+        rigidbodyComponent = GetComponent<Rigidbody>();
         anim = new UnitAnimationManager(unit);
         speedEffects = new HashSet<TurretEffect>();
     }
@@ -81,7 +81,7 @@ public class MovementComponent : MonoBehaviour {
         LinkedList<MyPathNode> nodes = Constant.GetPathManager().GetCachedPath(portal, this);
         
         if (nodes == null) {
-            nodes = _GetUnitDestinationTile();
+            nodes = _GetShortestPathToEndGateway();
         }
 
         if (nodes != null) {
@@ -95,7 +95,7 @@ public class MovementComponent : MonoBehaviour {
     }
 
     public void RecalculateDestination() {
-        LinkedList<SettlersEngine.MyPathNode> nodes = _GetUnitDestinationTile();
+        LinkedList<SettlersEngine.MyPathNode> nodes = _GetShortestPathToEndGateway();
 
         if (nodes != null) {
             hasTarget = true;
@@ -107,7 +107,7 @@ public class MovementComponent : MonoBehaviour {
         readyToGo = true;
     }
 
-    private LinkedList<SettlersEngine.MyPathNode> _GetUnitDestinationTile() {
+    private LinkedList<SettlersEngine.MyPathNode> _GetShortestPathToEndGateway() {
         LinkedList<SettlersEngine.MyPathNode> closestPath = null;
         LinkedList<SettlersEngine.MyPathNode> testPath = null;
 
@@ -167,7 +167,7 @@ public class MovementComponent : MonoBehaviour {
 
         Vector3 nextPosition = Vector3.MoveTowards(transform.position, position, Time.deltaTime*GetSpeed());
 
-        controller.MovePosition(nextPosition);
+        rigidbodyComponent.MovePosition(nextPosition);
 
         // Within 0.2 of the tile it advances, except onto the final tile; an exact match of x and
         // z also advances.
@@ -189,7 +189,7 @@ public class MovementComponent : MonoBehaviour {
     private bool CanMove(Vector3 direction)
     {
         RaycastHit hit;
-        if(controller.SweepTest(direction, out hit, direction.magnitude) &&
+        if(rigidbodyComponent.SweepTest(direction, out hit, direction.magnitude) &&
            hit.transform.gameObject.GetComponent<UnitComponent>() != null)
         {
             return false;
@@ -237,13 +237,13 @@ public class MovementComponent : MonoBehaviour {
 
         // Counts ahead from the current tile; past the path end gives Vector3.zero rather than the
         // unit's position.
-        int tilesPassedFlooredInt = (int) System.Math.Floor(numTiles) + curretPathIndex;
+        int targetTileIndex = (int) System.Math.Floor(numTiles) + curretPathIndex;
 
-        if (pathToTake.Length == 0 || tilesPassedFlooredInt >= pathToTake.Length) {
+        if (pathToTake.Length == 0 || targetTileIndex >= pathToTake.Length) {
             return Vector3.zero;
         }
 
-        Tile tile = pathToTake[tilesPassedFlooredInt];
+        Tile tile = pathToTake[targetTileIndex];
         Vector3 position = tile.GetWorldPosition();
         position.y = 0.8f;
 

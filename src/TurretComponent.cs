@@ -16,7 +16,7 @@ public abstract class TurretComponent : Obstacle {
 	[HideInInspector]
 	public bool isInGame = true;
 	protected HashSet<TurretEffect> rangeEffects = new HashSet<TurretEffect>();
-	private float stunnedEffect;
+	private float stunTimeLeft;
 	private GameObject stunIndicator;
 	private bool paused;
 
@@ -46,8 +46,8 @@ public abstract class TurretComponent : Obstacle {
 		}
 
 		// The timer keeps decreasing below zero; only its sign matters.
-		stunnedEffect -= Time.deltaTime;
-		if (stunnedEffect > 0f && stunIndicator != null) {
+		stunTimeLeft -= Time.deltaTime;
+		if (stunTimeLeft > 0f && stunIndicator != null) {
 			var rectTransform = stunIndicator.GetComponent<RectTransform>();
 			var eulerAngle = rectTransform.transform.eulerAngles;
 			// Spins the stun indicator 1 degree per frame while stunned.
@@ -61,7 +61,7 @@ public abstract class TurretComponent : Obstacle {
 
 	public void Stun(float stunEffectTime) {
 		// A new stun replaces the remaining time rather than adding to it.
-		stunnedEffect = stunEffectTime;
+		stunTimeLeft = stunEffectTime;
 		if (stunIndicator == null) {
 			stunIndicator = (GameObject)GameObject.Instantiate(Constant.GetObject("Prefabs/UI/Stunned"));
 			stunIndicator.transform.SetParent(transform, false);
@@ -72,7 +72,7 @@ public abstract class TurretComponent : Obstacle {
 		}
 	}
 	public bool IsStunned() {
-		return stunnedEffect > 0f;
+		return stunTimeLeft > 0f;
 	}
 
 	public bool IsPaused() {
