@@ -409,8 +409,8 @@ public class BuildingComponent : MonoBehaviour {
         // 0.4, then clamped to 0.5.
         turretPosition.y -= 0.5f;
 
-        GameObject gameObject = (GameObject)Instantiate(Constant.GetObject(Constant.TURRET_PROPERTIES[turretCode].prefabPath), turretPosition, Quaternion.Euler(0f, 180f, 0f));
-        TurretComponent turret = gameObject.GetComponent<TurretComponent>();
+        GameObject turretObject = (GameObject)Instantiate(Constant.GetObject(Constant.TURRET_PROPERTIES[turretCode].prefabPath), turretPosition, Quaternion.Euler(0f, 180f, 0f));
+        TurretComponent turret = turretObject.GetComponent<TurretComponent>();
         turret.turretCode = turretCode;
 
         allTurrets.Add(turret);
@@ -418,7 +418,7 @@ public class BuildingComponent : MonoBehaviour {
         // Tiles are occupied and the block removed from the map before the path is switched, so
         // new routes avoid the turret.
         foreach (Tile tile in selectedTiles) {
-            tile.Occupy(gameObject);
+            tile.Occupy(turretObject);
         }
 
         turret.SetOccupiedBlock(selectedBlock);
@@ -432,7 +432,7 @@ public class BuildingComponent : MonoBehaviour {
         _HighlightSelectedTiles();
         selected = Selected.Turret;
 
-        StartCoroutine(_BuildTurret(gameObject));
+        StartCoroutine(_BuildTurret(turretObject));
     }
 
     public void Sell() {
@@ -611,14 +611,14 @@ public class BuildingComponent : MonoBehaviour {
         foreach(TurretState turretState in savedGame.turrets) {
             Block block = Constant.GetMap().GetBlock(turretState.location.ConvertToVector());
 
-            GameObject gameObject = (GameObject)Instantiate(Constant.GetObject(Constant.TURRET_PROPERTIES[turretState.turretCode].prefabPath), Constant.GetMap().GetBlockCenter(block.tiles), Quaternion.Euler(0f, 180f, 0f));
-            TurretComponent turret = gameObject.GetComponent<TurretComponent>();
+            GameObject turretObject = (GameObject)Instantiate(Constant.GetObject(Constant.TURRET_PROPERTIES[turretState.turretCode].prefabPath), Constant.GetMap().GetBlockCenter(block.tiles), Quaternion.Euler(0f, 180f, 0f));
+            TurretComponent turret = turretObject.GetComponent<TurretComponent>();
             turret.turretCode = turretState.turretCode;
 
             allTurrets.Add(turret);
 
             foreach (Tile tile in block.tiles) {
-                tile.Occupy(gameObject);
+                tile.Occupy(turretObject);
             }
 
             turret.SetOccupiedBlock(block);

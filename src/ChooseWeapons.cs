@@ -401,15 +401,15 @@ public class ChooseWeapons : MonoBehaviour {
 		{
 			Dictionary<int, TurretComponent> levelDict = new Dictionary<int, TurretComponent> ();
 
-			foreach (KeyValuePair<int, string> levels in kvp.Value.upgradeMeshes) 
+			foreach (KeyValuePair<int, string> upgradeMesh in kvp.Value.upgradeMeshes) 
 			{ 
 
-				TurretComponent newComponent = Turret.CreateTurretAtLevel (kvp.Key, levels.Key);
-				levelDict.Add (levels.Key, newComponent);
+				TurretComponent newComponent = Turret.CreateTurretAtLevel (kvp.Key, upgradeMesh.Key);
+				levelDict.Add (upgradeMesh.Key, newComponent);
 
 				// set transform stuffs
 				newComponent.transform.position = placeHolder.transform.position;
-				newComponent.gameObject.name = newComponent.gameObject.name + "_" + levels.Key;
+				newComponent.gameObject.name = newComponent.gameObject.name + "_" + upgradeMesh.Key;
 				// Rotated 180 degrees about Y, the same as the turrets placed in ChooseTurrets.
 				newComponent.transform.rotation = Quaternion.Euler (0f, -180f, 0);
 

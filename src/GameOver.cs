@@ -9,7 +9,7 @@ public class GameOver : MonoBehaviour {
     public GameObject winContainer, loseContainer;
 
     private LevelResults result;
-    private Text coinsEarned;
+    private Text coinsEarnedText;
     private bool started = false;
     private float moneyEarned;
     private bool coinsAnimationComplete = false;
@@ -75,7 +75,7 @@ public class GameOver : MonoBehaviour {
 
     private void _Win() {
         _PlaceAlreadyEarnedStars();
-        coinsEarned = GameObject.Find("CoinsEarnedText").GetComponent<Text>();
+        coinsEarnedText = GameObject.Find("CoinsEarnedText").GetComponent<Text>();
         Constant.PlaySound(Constant.SOUND_VICTORIOUS);
         moneyEarned = _GetMoneyEarned();
         Constant.AddMoney(moneyEarned);
@@ -155,21 +155,21 @@ public class GameOver : MonoBehaviour {
                 lastCoinSound = coinSoundLength;
             }
 
-            coinsEarned.text = Convert.ToString(currentCoins);
+            coinsEarnedText.text = Convert.ToString(currentCoins);
             yield return new WaitForSecondsRealtime(0.03f);
         }
 
         coinsAnimationComplete = true;
     }
 
-    private IEnumerator AnimateWin(int startsEarned, float coins) {
+    private IEnumerator AnimateWin(int starsEarned, float coins) {
         float speed = 7500f;
         float coinsAnimated = 0;
         float coinsPerStar = Constant.GetCoinsPerStar(level);
 
         // Animates only new stars, starting after the ones already placed; each waits for its coin
         // count to finish before the next.
-        for (int i = pastStars; i < startsEarned; i++) {
+        for (int i = pastStars; i < starsEarned; i++) {
             Constant.PlaySound(Constant.SOUND_STAR);
             GameObject star = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/Star"));
             GameObject target = GameObject.Find("StarPositions").transform.Find("Star_" + (i+1)).gameObject;

@@ -4,23 +4,23 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class Loading : MonoBehaviour {
-	private bool loadedScene = false;
+	private bool loadStarted = false;
 	public Image loadingBar;
 	private AsyncOperation async = null;
 
 	// on script CallBack
 	protected void Update () {
 		// Kicks Async Operation
-		if (!loadedScene) {
+		if (!loadStarted) {
 			// StartCoroutine runs LoadNewScene up to its first yield, which assigns async before
 			// the next Update reads its progress.
 			StartCoroutine (LoadNewScene ());
 			loadingBar.fillAmount = 0;        
-			loadedScene = true;
+			loadStarted = true;
 			return;
 		}
 		// Updates the loading bar
-		if (loadedScene) {
+		if (loadStarted) {
 			SetPercentComplete (async);
 		}
 	}

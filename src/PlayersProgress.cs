@@ -106,15 +106,15 @@ public class PlayersProgress {
 	// Get the latest unlocked world in the player's list
 	// This will send the player to the latest unlocked world, defaulting to the first world
 	public int GetCurrentWorld() {
-		int currentWorldUnbeaten = 1;
+		int latestUnlockedWorld = 1;
 		foreach (KeyValuePair<int, World> worldEntry in Constant.GetWorlds()) {
 			// Returns the last unlocked world in dictionary order, or 1 if none.
 			if(IsWorldUnlocked(worldEntry.Value.number)) {
-				currentWorldUnbeaten = worldEntry.Value.number;
+				latestUnlockedWorld = worldEntry.Value.number;
 			}
 		}
 
-		return currentWorldUnbeaten;
+		return latestUnlockedWorld;
 	}
 
 	public bool IsWorldUnlocked(int worldNumber) {

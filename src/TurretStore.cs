@@ -11,7 +11,7 @@ public class TurretStore : MonoBehaviour
     private int selectedTurret;
     private TurretComponent selectedTurretComp;
     private GameObject turretInfoPanel;
-    private Text turretInfoTile;
+    private Text turretInfoTitle;
     private GameObject detailsList;
     private Button purchaseButton;
     private Text purchaseCost;
@@ -30,7 +30,7 @@ public class TurretStore : MonoBehaviour
         _BuildScene();
         turretInfoPanel = GameObject.Find("TurretInfoPanel");
         detailsList = turretInfoPanel.transform.Find("DetailsList").gameObject;
-        turretInfoTile = turretInfoPanel.transform.Find("TitleRibben").transform.Find("TitleText").GetComponent<Text>();
+        turretInfoTitle = turretInfoPanel.transform.Find("TitleRibben").transform.Find("TitleText").GetComponent<Text>();
         purchaseButton = GameObject.Find("PurchaseButton").gameObject.GetComponent<Button>();
         purchaseCost = purchaseButton.transform.Find("PurchaseCost").gameObject.GetComponent<Text>();
         Constant.DeleteChildren(this.transform);
@@ -143,7 +143,7 @@ public class TurretStore : MonoBehaviour
     private void _DisplayTurretDetails(TurretComponent turret,int level)
     {
         _ClearDetailsList();
-        turretInfoTile.text = Constant.TURRET_PROPERTIES[selectedTurret].name + " Level " + level;
+        turretInfoTitle.text = Constant.TURRET_PROPERTIES[selectedTurret].name + " Level " + level;
         turret.SwapTurretBody(level);
         Turret turretState = new Turret(selectedTurret,level);
         turret.SwapStats(turretState);
@@ -153,9 +153,9 @@ public class TurretStore : MonoBehaviour
     {
         foreach(Detail detail in details)
         {
-            GameObject list = detail.Generate();
+            GameObject detailObject = detail.Generate();
             // Set parent transform of game object
-            list.transform.SetParent(turretInfoPanel.transform.Find("DetailsList").transform,false);
+            detailObject.transform.SetParent(turretInfoPanel.transform.Find("DetailsList").transform,false);
             GameObject border = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/DetailsList/DetailBorder"));
             border.transform.SetParent(turretInfoPanel.transform.Find("DetailsList").transform,false);
         }
