@@ -37,7 +37,7 @@ public class DetailSingle : Detail
     /// its children.
     /// </summary>
     public override GameObject Generate() {
-        _detail = _GetDetailObjectType ();
+        _detail = _InstantiateDetailObject ();
         _SetDetailLabel ();
         _SetDetailValue ();
 
@@ -99,7 +99,7 @@ public class DetailSingle : Detail
         }
     }
 
-    private GameObject _GetDetailObjectType() {
+    private GameObject _InstantiateDetailObject() {
         string path;
         switch (fieldType) {
             case FieldTypes.Text:

@@ -14,27 +14,27 @@ public class InfoPanel : MonoBehaviour {
     /// Keyed by wave number, then unit code, to the rows shown for that unit.
     /// </summary>
     private Dictionary<int, Dictionary<int, List<Detail>>> unitWavesDetailsList;
-    private CanvasGroup canvas;
+    private CanvasGroup canvasGroup;
 
     public void Awake() {
         container = transform.Find("InfoPanelContainer").gameObject;
         content = container.transform.Find("InfoPanelContent").gameObject;
-        canvas = GetComponent<CanvasGroup>();
+        canvasGroup = GetComponent<CanvasGroup>();
         unitWavesDetailsList = new Dictionary<int, Dictionary<int, List<Detail>>>();
 
         CloseInfoPanel();
     }
 
     public void CloseInfoPanel() {
-        canvas.alpha = 0;
-        canvas.interactable = false;
-        canvas.blocksRaycasts = false;
+        canvasGroup.alpha = 0;
+        canvasGroup.interactable = false;
+        canvasGroup.blocksRaycasts = false;
     }
 
     public void OpenInfoPanel() {
-        canvas.alpha = 1;
-        canvas.interactable = true;
-        canvas.blocksRaycasts = true;
+        canvasGroup.alpha = 1;
+        canvasGroup.interactable = true;
+        canvasGroup.blocksRaycasts = true;
     }
 
     /// <summary>
@@ -103,9 +103,9 @@ public class InfoPanel : MonoBehaviour {
     private void _ShowDetail(List<Detail> details) {
         // Each row is followed by a border object.
         foreach (Detail detail in details) {
-            GameObject unitLabelObject = detail.Generate();
+            GameObject detailObject = detail.Generate();
 
-            unitLabelObject.transform.SetParent(content.transform, false);
+            detailObject.transform.SetParent(content.transform, false);
 
             GameObject sep = (GameObject)Instantiate(Constant.GetObject("Prefabs/UI/DetailsList/DetailBorder"));
             sep.transform.SetParent(content.transform, false);

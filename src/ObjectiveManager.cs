@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ObjectiveManager : MonoBehaviour
 {
     private Objective[] objectives;
-    private bool startingObjectives;
+    private bool objectivesStarted;
     private int index = -1;
 
     public void Start()
@@ -26,7 +26,7 @@ public class ObjectiveManager : MonoBehaviour
         // This runs once, on the first frame. Play is paused before any step is shown.
         // GameObject.Find returns only active objects, so every panel and button named below must
         // be active at this point.
-        if (!startingObjectives)
+        if (!objectivesStarted)
         { 
             Constant.GetGameManager().__Pause();
             objectives = new Objective[]
@@ -50,7 +50,7 @@ public class ObjectiveManager : MonoBehaviour
                 new ObjectiveSelectButton("OK you are on your own now. Click the play button when you are ready to begin.", GameObject.Find("PlayButton").GetComponent<Button>())
             };
 
-            startingObjectives = true;
+            objectivesStarted = true;
             NextObjective();
             return;
         }
