@@ -21,7 +21,7 @@ public class SettingsPanel : MonoBehaviour {
     public Dictionary<int, int> antiAliasingOptions;
 
     /// <summary>
-    /// Antialiasing map: sample count to dropdown index, so 4 samples is option 2.
+    /// Blend weights map: dropdown index to bone count.
     /// </summary>
     public SettingsPanel() {
         blendWeightOptions = new Dictionary<int, BlendWeights>();
@@ -32,7 +32,7 @@ public class SettingsPanel : MonoBehaviour {
 
         antiAliasingOptions = new Dictionary<int, int>();
 
-        // Blend weights map: dropdown index to bone count.
+        // Antialiasing map: sample count to dropdown index, so 4 samples is option 2.
         antiAliasingOptions.Add(0, 0);
         antiAliasingOptions.Add(2, 1);
         antiAliasingOptions.Add(4, 2);

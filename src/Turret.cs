@@ -118,8 +118,8 @@ public class Turret {
 	public static TurretComponent CreateTurretAtLevel(int turretCode, int level) {
 		var turretObject = (GameObject)GameObject.Instantiate(Constant.GetObject(Constant.TURRET_PROPERTIES[turretCode].prefabPath));
 		var turret = turretObject.GetComponent<TurretComponent>();
-		// Upgrades without animation so the body swap happens at once; stops early only if Upgrade
-		// keeps failing would loop forever, so level must be reachable.
+		// Upgrades without animation so the body swap happens at once; if Upgrade keeps failing
+		// this loops forever, so level must be reachable.
 		while (turret.stats.currentLevel < level) {
 			turret.Upgrade(false);
 		}
