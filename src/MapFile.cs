@@ -63,8 +63,8 @@ public class MapFile
 
     public void SetCameraPosition()
     {
-        Constant.GetMainCamera().transform.position = new Vector3(GetCameraPosition().x, GetCameraPosition().y, GetCameraPosition().z);
-        Constant.GetMainCamera().transform.rotation = Quaternion.Euler(new Vector3(GetCameraRotation().x, GetCameraRotation().y, GetCameraRotation().z));
+        Constant.GetMainCamera().transform.position = GetCameraPosition().ConvertToVector();
+        Constant.GetMainCamera().transform.rotation = Quaternion.Euler(GetCameraRotation().ConvertToVector());
     }
 
     public void SetLightPosition()
