@@ -118,7 +118,7 @@ public class ChooseTurrets : MonoBehaviour
 		}
 
 		Constant.SaveSelectedTurrets (slotsOccupied);
-		Constant.PlaySound(Constant.SOUND_BUTTON);
+		Constant.PlaySound(Constant.SoundPath.CLICK);
 		Utility.LoadScene ("RunLevel");
 	}
 

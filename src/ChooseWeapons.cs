@@ -141,7 +141,7 @@ public class ChooseWeapons : MonoBehaviour {
 			// the count in progress could drift apart.
 			countObject.text = Convert.ToString(Convert.ToInt32(countObject.text) + 1);
 		} else {
-			Constant.PlaySound (Constant.SOUND_ERROR);
+			Constant.PlaySound (Constant.SoundPath.INSUFFICIENT_FUNDS);
 		}
 	}
 
@@ -222,7 +222,7 @@ public class ChooseWeapons : MonoBehaviour {
 			Constant.UnlockSlot ();
 			Utility.LoadScene ("ChooseWeapons");
 		} else {
-			Constant.PlaySound (Constant.SOUND_ERROR);
+			Constant.PlaySound (Constant.SoundPath.INSUFFICIENT_FUNDS);
 		}
 	}
 		
@@ -232,7 +232,7 @@ public class ChooseWeapons : MonoBehaviour {
 			return;
 		}
 		Constant.SaveSelectedTurrets (slotsOccupied);
-		Constant.PlaySound(Constant.SOUND_BUTTON, 1f);
+		Constant.PlaySound(Constant.SoundPath.CLICK, 1f);
 		Utility.LoadScene ("RunLevel");
 	}
 

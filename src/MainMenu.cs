@@ -98,7 +98,7 @@ public class MainMenu : MonoBehaviour {
 		// Static fields outlive the scene change, so the chosen world and level are kept.
 		Constant.world = world;
 		Constant.level = level;
-		Constant.PlaySound (Constant.SOUND_BUTTON);
+		Constant.PlaySound (Constant.SoundPath.CLICK);
 		Utility.LoadScene("ChooseWeapons");
 	}
 
